@@ -1,0 +1,23 @@
+using UnityEngine;
+
+[AddComponentMenu("GARRILIX/Controls/Button Group")]
+public class GARRILIX_ButtonGroup : GARRILIX_ButtonAction, GARRILIX_IController {
+		private GARRILIX_ButtonAction mCaller;
+
+		public GARRILIX_ButtonAction GetCaller() {
+			return this.mCaller;
+		}
+
+		public bool OnButtonPressed(GARRILIX_ButtonAction iButton) {
+			GARRILIX_ButtonAction iCaller = this.mCaller;
+			this.mCaller = iButton;
+			bool result = this.OnPressed();
+			this.mCaller = iCaller;
+			return result;
+		}
+
+		protected override void Awake() {
+			base.Awake();
+			this.mCaller = null;
+		}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+namespace GameServices
+{
+	public class Friends : Dictionary< string, IUser > {}
+}
