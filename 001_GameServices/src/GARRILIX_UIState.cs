@@ -1,8 +1,19 @@
 /*
- * Base classes for states run by GARRILIX_UIBase's state machine. GARRILIX_UIStateBase fixes the owner
- * type so a state can call GetThis() to get its typed owner.
+ * The state IDs and base classes for states run by GARRILIX_UIBase's state machine.
+ * GARRILIX_UIStateBase fixes the owner type so a state can call GetThis() to get its typed owner.
  */
 using UnityEngine;
+
+// USUALLY is 0: GetState() reports it before any state is requested.
+public enum GARRILIX_UIState
+{
+	USUALLY,
+	HOLD,
+	DECISION,
+	DISABLE,
+	BRING_IN,
+	DISMISS,
+}
 
 public class GARRILIX_UIStateCore : EL_FSMState<GARRILIX_UIState, GARRILIX_UIBase>
 {

@@ -53,7 +53,7 @@ public class AirTricks : EL_XMLImportSingleton<AirTricks>
 
     protected override void Initialize() 
     {
-        mAirTrickMap       = new EL_IDMap<int , AirTrick>( List );
+        mAirTrickMap       = new EL_IDMap<int , AirTrick>( List, 0 );
     }
     // key: ディクショナリにガベコれないように実体を保持する
     private static EL_IDMap<int, AirTrick> mAirTrickMap;

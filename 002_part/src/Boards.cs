@@ -52,7 +52,7 @@ public class Boards : EL_XMLImportSingleton<Boards>
 
     protected override void Initialize() 
     {
-        mBoardMap   = new EL_IDMap<int , Board>( List );
+        mBoardMap   = new EL_IDMap<int , Board>( List, 0 );
     }
     // key: ディクショナリにガベコれないように実体を保持する
     private static EL_IDMap<int, Board> mBoardMap;

@@ -75,6 +75,6 @@ public class Collars : EL_XMLImportSingleton<Collars>
 	//=====================================
 	protected override void	Initialize()
 	{
-		this.mCollarMap	= new EL_IDMap<int, Collar>( this.List );
+		this.mCollarMap	= new EL_IDMap<int, Collar>( this.List, 0 );
 	}
 }

@@ -139,7 +139,7 @@ public class DailyBonuses : XMLImportSingleton<DailyBonuses>
 	//=====================================
 	protected override void	Initialize()
 	{
-		this.mBonusMap			= new EL_IDMap<int, DailyBonus>( this.List );
+		this.mBonusMap			= new EL_IDMap<int, DailyBonus>( this.List, 0 );
 
 		this.mLastBonusDate		= GetNowDate();
 		this.mPayableBonusCount	= BONUS_COUNT_MAX;

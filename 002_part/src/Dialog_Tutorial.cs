@@ -98,8 +98,8 @@ public class Dialog_Tutorial : UI_Dialog
 			EL_InputManager.Touch	touch		= new EL_InputManager.Touch();
 			bool					success	=
 				( this.mFingerID != -1 )
-				? manager.GetTouchFromFingerID( ref touch, this.mFingerID )
-				: manager.GetTouch( ref touch );
+				? manager.GetTouchFromFingerID( out touch, this.mFingerID )
+				: manager.GetTouch( out touch );
 			if( success )
 			{
 				if( this.mFingerID != -1 )

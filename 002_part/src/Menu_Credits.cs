@@ -125,7 +125,7 @@ public class Menu_Credits : GARRILIX_Menu
 			{
 				if (mSeconds >= STAGE_CLEAR_SECONDS)
 				{
-					if (EL_InputManager.GetInstance().GetTouch(ref aTouch) && aTouch.Phase == TouchPhase.Ended)
+					if (EL_InputManager.GetInstance().GetTouch(out aTouch) && aTouch.Phase == TouchPhase.Ended)
 					{
 						// ステージクリアを消して
 						GameObject.Destroy(mStageClear.gameObject);

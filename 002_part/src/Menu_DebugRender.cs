@@ -72,7 +72,7 @@ public class Menu_DebugRender : GARRILIX_Menu
         {
           if( i < aTouchCount )
           {
-            aInput.GetTouch( ref aTouch , i );
+            aInput.GetTouch( out aTouch , i );
             Touches[i].Text = string.Format( "FingerID[{0}] Phase[{1}] {2}" , aTouch.FingerID , aTouch.Phase , aTouch.Position );
           }
           else

@@ -611,7 +611,7 @@ public class Menu_ItemSelect : GARRILIX_Menu
 	{
 		if( mUnLockTarget != null )
 		{
-			if( iDialog.GetResult() == (int)GARRILIX_Dialog.RESULT.YES )
+			if( iDialog.GetResult() == UI_Manager.DIALOG_YES )
 			{
 				Player.GetMyself().SetCoin( Player.GetMyself().GetCoin() - mSelectedItem.GetPrice() );
 				mUnLockTarget.AddPossessCount( 1 );
@@ -628,7 +628,7 @@ public class Menu_ItemSelect : GARRILIX_Menu
 		}
 		else if( mEquipTarget != null )
 		{
-			if( iDialog.GetResult() == (int)GARRILIX_Dialog.RESULT.YES )
+			if( iDialog.GetResult() == UI_Manager.DIALOG_YES )
 			{
 				Equipped( mEquipTarget );
 				UnLock.GetComponent<BoxCollider>().enabled = true;

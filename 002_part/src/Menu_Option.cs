@@ -203,7 +203,7 @@ public class Menu_Option : GARRILIX_Menu {
     // On YES, the game data is reset, the title scene is requested and this menu closes. The flag
     // is cleared whatever the answer.
     if (mIsResetRequest) {
-      if (iDialog.GetResult() == GARRILIX_Dialog.Result.YES) {
+      if (iDialog.GetResult() == UI_Manager.DIALOG_YES) {
         EL_Singleton<GameData>.GetInstance().Reset();
         SceneManager.RequestScene(Game.Scene.TITLE, true);
         Terminate();

@@ -125,13 +125,13 @@ public class Menu_Pause : GARRILIX_Menu {
     // Retry is checked before exit. YES restarts the run or exits to stage select, and the flag is
     // cleared whatever the answer.
     if (mIsRetryRequest) {
-      if (iDialog.GetResult() == GARRILIX_Dialog.Result.YES) {
+      if (iDialog.GetResult() == UI_Manager.DIALOG_YES) {
         MainManager.Restart();
       }
       mIsRetryRequest = false;
     }
     else if (mIsExitRequest) {
-      if (iDialog.GetResult() == GARRILIX_Dialog.Result.YES) {
+      if (iDialog.GetResult() == UI_Manager.DIALOG_YES) {
         MainManager.Exit(Game.Scene.STAGE_SELECT);
       }
       mIsExitRequest = false;

@@ -370,7 +370,7 @@ public class Menu_Stageselect : GARRILIX_Menu
 	{
 		if(mUnLockTarget != null)
 		{
-			if(iDialog.GetResult() == GARRILIX_Dialog.Answer.ANSWER_YES)
+			if(iDialog.GetResult() == UI_Manager.DIALOG_YES)
 			{//選択項目
 				Player.GetMyself().SetCoin(Player.GetMyself().GetCoin() - mUnLockTarget.UnlockCoin);
 				SoundManager.Play(SE.SE_Tougth);

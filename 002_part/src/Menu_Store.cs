@@ -198,7 +198,7 @@ public class Menu_Store : GARRILIX_Menu
 		/*------------------------------------------------------------------------------------------*/
 		if(mRestoreRequest == true)
 		{
-			if(iDialog.GetResult() == GARRILIX_Dialog.Result.YES)
+			if(iDialog.GetResult() == UI_Manager.DIALOG_YES)
 			{
 				EL_Singleton<EL_PurchaseManager>.GetInstance().RestoreTransactions();
 			}
@@ -211,7 +211,7 @@ public class Menu_Store : GARRILIX_Menu
 		/*------------------------------------------------------------------------------------------*/
 		else if(mRequestProductID != null)
 		{
-			if(iDialog.GetResult() == GARRILIX_Dialog.Result.YES)
+			if(iDialog.GetResult() == UI_Manager.DIALOG_YES)
 			{
 				Products.RequestPurchase(mRequestProductID);
 			}

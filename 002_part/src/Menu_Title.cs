@@ -266,7 +266,7 @@ public class Menu_Title : GARRILIX_Menu
 			TutorialManager.SetFinish(TutorialPhase.START_QUESTION, true);
 
 			/* No */
-			if(iDialog.GetResult() == GARRILIX_Dialog.Result.NO)
+			if(iDialog.GetResult() == UI_Manager.DIALOG_NO)
 			{
 				/* Force skip tutorial */
 				TutorialManager.SetEnabled(false);

@@ -31,7 +31,7 @@ public class UI_HelpPage : MonoBehaviour
 		Description.Text	= GameStrings.GetString( desc_key );
 
 		string				path	= string.Format( HELP_IMAGE_FORMAT, iIndex+1 );
-		if( Localize.GetLanguage() != Localize.Language.Japanese ) path += "_" + Localize.GetLanguage();
+		if( Localize.GetLanguage() != Localize.Language.JAPANESE ) path += "_" + Localize.GetLanguage();
 		Transform			obj		= Resources.Load( path, typeof(Transform) ) as Transform;
 		Transform			image	= SceneManager.InstantiateOnScene( obj, ImageLocator );
 		image.localScale	= obj.localScale;

@@ -449,7 +449,7 @@ public class UI_Manager : EL_Singleton<UI_Manager>
 			sMenuMap[menu.name]	= menu;
 		}
 
-		sEscapeAction.Type	= GARRILIX_ButtonAction.SystemType.Menu_Escape;
+		sEscapeAction.Type	= GARRILIX_ButtonAction.SystemType.ESCAPE;
 	}
 
 

@@ -40,7 +40,7 @@ public class UI_PagingList : UI_ScrollList {
 		float tScroll           = this.IsVertical ? -this.GetScroll().y     : -this.GetScroll().x;
 		float tScrollMax        = this.IsVertical ? this.GetScrollMax().y   : this.GetScrollMax().x;
 		if (this.IsEnabled()
-			&& (EL_Singleton<EL_InputManager>.GetInstance().GetTouch(ref tTouch)
+			&& (EL_Singleton<EL_InputManager>.GetInstance().GetTouch(out tTouch)
 			 || (this.AutoSlipVelocity != Vector2.zero && Mathf.Abs(tVelocity) >= tAutoSlipVelocity)))
 		{
 			if (this.mTapStartPage == -1) { this.mTapStartPage = this.GetCurrentPage(); }

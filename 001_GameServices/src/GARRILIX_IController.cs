@@ -1,0 +1,3 @@
+public interface GARRILIX_IController {
+		bool OnButtonPressed(GARRILIX_ButtonAction iButton);
+}

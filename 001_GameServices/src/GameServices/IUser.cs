@@ -1,0 +1,4 @@
+namespace GameServices
+{
+	public interface IUser {}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// デイリーボーナスの種類
+/// </summary>
+public enum BonusType
+{
+	COIN,
+}

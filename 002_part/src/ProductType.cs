@@ -1,0 +1,8 @@
+/// <summary>
+/// 商品の種類
+/// </summary>
+public enum ProductType
+{
+	COIN,
+	RELEASE_AD,
+}
