@@ -29,7 +29,7 @@ public class Scene_Credits : Scene
 		System.GC.Collect();
 		yield return null;
 		// BGM再生
-		if (SoundManager.GetCurrentBGM () != BGM.Ending) {
+		if (SceneManager.GetPreviousScene () != Game.Scene.TITLE) {
 			SoundManager.Play(BGM.Ending);
 			// SEが再生チェックするタイミングでBGMを停止しないとなぜかBGMが0から再生しない
 			SoundManager.Stop ();
