@@ -388,6 +388,7 @@ public class TutorialManager : EL_Singleton<TutorialManager>
 		else
 		{
 			SkipMessage();
+			SkipMessage();
 		}
 
 		aMenu.SetPlay( false );
@@ -681,6 +682,7 @@ public class TutorialManager : EL_Singleton<TutorialManager>
 			yield return null;
 		}
 
+		aResultMenu.SetItem( false );
 		aResultMenu.SetRetry( false );
 		aResultMenu.SetStage( false );
 		aResultMenu.SetEscape( false );
