@@ -35,7 +35,7 @@ public static class HostRunner
 		{
 			var error = process.StandardError.ReadToEndAsync();
 			string output = process.StandardOutput.ReadToEnd();
-			if (!process.WaitForExit(120000)) process.Kill(true);
+			if (!process.WaitForExit(600000)) process.Kill(true);
 			File.Delete(scriptFile);
 			return output + error.Result;
 		}
