@@ -183,6 +183,6 @@ public class EL_GameServices : EL_Singleton< EL_GameServices >
 	//--------------------------------------------------------------------
 	protected override void Initialize()
 	{
-		mGameServices = null;
+		mGameServices = gameObject.AddComponent< EL_GameServices_Android >();
 	}
 }

@@ -168,7 +168,7 @@ public class MainResult
 			}
 		}
 		
-        EL_GameServices.GetInstance().ReportLeaderBoardScoreImmidiate("LEADERBOARD_ID_PLACEHOLDER", aPlayer.GetHighScore());
+        EL_GameServices.GetInstance().ReportLeaderBoardScoreImmidiate(Game.SCORE_LEADERBOARD_ID, aPlayer.GetHighScore());
 	}
 	
 	public void UpdateScore()

@@ -7,8 +7,6 @@ namespace Android
 {
 	internal class MainActivity : JavaActivity
 	{
-		bool mAuthenticated;
-
 		internal override object Call(string method, jvalue[] args)
 		{
 			switch (method)
@@ -28,11 +26,6 @@ namespace Android
 					Log("full-screen ad shown and closed");
 					UnitySendMessage("Native", "OnFinishFullScreenAds", "");
 					break;
-				case "Authenticate":
-					mAuthenticated = true;
-					break;
-				case "IsAuthenticated":
-					return mAuthenticated;
 				case "ReportAchievementProgressImmidiate":
 					ReportAchievement(Text(args[0]), args[1].d);
 					break;
