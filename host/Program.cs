@@ -23,8 +23,40 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+		Boot();
+		string line;
+		while ((line = input.ReadLine()) != null)
+		{
+			if (!Run(line)) return Application.IsQuitRequested ? Leave() : 0;
+		}
+		Quit();
+		return 0;
+	}
 
-		// The UI library's manager with its camera: orthographic, one unit a pixel of 800x480.
+	// Boots the game as the engine would (also called by in-process tests).
+	public static void Boot()
+	{
+		// The boot scene's options: F5 toggles full screen, the quality level sets the shader LOD.
+		GameObject options = new GameObject("Options");
+		options.AddComponent<FullScreenOption>();
+		options.AddComponent<ShaderQuality>();
+
+		// The game's boot object, filled while inactive so its Awake sees the fields.
+		GameObject boot = new GameObject("GameInitializer");
+		boot.SetActive(false);
+		GameInitializer initializer = boot.AddComponent<GameInitializer>();
+		initializer.FirstScene = Game.Scene.TITLE;
+		initializer.Objects = new GameObject[SINGLETONS.Length];
+		for (int i = 0; i < SINGLETONS.Length; i++)
+		{
+			initializer.Objects[i] = (GameObject)Resources.Load("Singletons/" + SINGLETONS[i], typeof(GameObject));
+		}
+		boot.SetActive(true);
+
+		// The UI library's manager with its camera: orthographic, one unit a pixel of 800x480. Made
+		// after the boot objects so that, as in the game's project, the game's input manager
+		// (EL_InputManager) takes each frame's touches before the UI library hands them to the buttons
+		// (Menu_Main looks up the finger pressing TurnLeft/TurnRight there).
 		GameObject ui = new GameObject("UIManager");
 		ui.transform.position = new Vector3(0f, 0f, -500f);
 		sCamera = ui.AddComponent<Camera>();
@@ -32,31 +64,17 @@ public static class Program
 		sCamera.orthographicSize = 240f;
 		UIManager uiManager = ui.AddComponent<UIManager>();
 		uiManager.uiCameras = new EZCameraSettings[] { new EZCameraSettings { camera = sCamera, mask = 1 << (int)Game.Layer.UI } };
-
-		// The game's boot object, filled while inactive so its Awake sees the fields.
-		GameObject boot = new GameObject("GameInitializer");
-		boot.SetActive(false);
-		GameInitializer initializer = boot.AddComponent<GameInitializer>();
-		initializer.FirstScene = Game.Scene.TITLE;
 		initializer.UIManager = uiManager;
-		initializer.Objects = new GameObject[SINGLETONS.Length];
-		for (int i = 0; i < SINGLETONS.Length; i++)
-		{
-			initializer.Objects[i] = (GameObject)Resources.Load("Singletons/" + SINGLETONS[i], typeof(GameObject));
-		}
-		boot.SetActive(true);
 		Frame();
+	}
 
-		string line;
-		while ((line = input.ReadLine()) != null)
-		{
-			string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-			if (words.Length == 0) continue;
-			Console.WriteLine("> " + line.Trim());
-			if (!Run(words)) return 0;
-		}
-		Quit();
-		return 0;
+	// Runs one script line; false once the game should end (quit, or the game asked to quit).
+	public static bool Run(string line)
+	{
+		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return true;
+		Console.WriteLine("> " + line.Trim());
+		return Run(words) && !Application.IsQuitRequested;
 	}
 
 	static bool Run(string[] w)
@@ -93,12 +111,12 @@ public static class Program
 	{
 		Input.SetTouches(touches);
 		EngineLoop.Step();
-		if (Application.IsQuitRequested) Environment.Exit(Leave());
 	}
 
+	// Stops early once the game asked to quit.
 	static void Frames(float seconds)
 	{
-		for (int i = (int)Math.Round(seconds * 60f); i > 0; i--) Frame();
+		for (int i = (int)Math.Round(seconds * 60f); i > 0 && !Application.IsQuitRequested; i--) Frame();
 	}
 
 	static Touch MakeTouch(TouchPhase phase, Vector2 position, Vector2 delta)
@@ -139,12 +157,13 @@ public static class Program
 	}
 
 	// A button on screen: active, shown, with a collider to be touched; enabled ones first.
+	// NAME or PARENT/NAME (for buttons of the same name in groups).
 	static UIButton FindButton(string name)
 	{
 		UIButton found = null;
 		foreach (UIButton b in Buttons())
 		{
-			if (b.name != name) continue;
+			if (b.name != name && b.transform.parent?.name + "/" + b.name != name) continue;
 			if (IsEnabled(b)) return b;
 			if (found == null) found = b;
 		}
@@ -169,6 +188,7 @@ public static class Program
 	static void Show()
 	{
 		Console.WriteLine("scene: " + SceneManager.GetCurrentScene());
+		Console.WriteLine("screen: " + Screen.width + "x" + Screen.height + (Screen.fullScreen ? " full screen" : " window") + ", shader LOD " + Shader.globalMaximumLOD);
 		List<string> menus = new List<string>();
 		foreach (GARRILIX_Menu m in UnityEngine.Object.FindObjectsOfType(typeof(GARRILIX_Menu)))
 		{
@@ -177,7 +197,7 @@ public static class Program
 		Console.WriteLine("menus: " + string.Join(", ", menus));
 		foreach (SpriteText t in UnityEngine.Object.FindObjectsOfType(typeof(SpriteText)))
 		{
-			if (t.gameObject.activeInHierarchy && !t.IsHidden()) Console.WriteLine("text " + t.name + ": " + t.Text);
+			if (t.gameObject.activeInHierarchy && !t.IsHidden() && IsDrawn(t)) Console.WriteLine("text " + t.name + ": " + t.Text);
 		}
 		// A UI_String shows one glyph object per character, named after it ("Dot" for ".").
 		foreach (UI_String s in UnityEngine.Object.FindObjectsOfType(typeof(UI_String)))
@@ -200,6 +220,23 @@ public static class Program
 		{
 			Console.WriteLine("button " + b.name + (IsEnabled(b) ? "" : " (disabled)"));
 		}
+		// The music, and every sound playing (named as its prefab) with its volume.
+		Console.WriteLine("bgm: " + SoundManager.GetCurrentBGM());
+		List<string> sounds = new List<string>();
+		foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType(typeof(AudioSource)))
+		{
+			string sound = a.name.Replace("(Clone)", "") + " " + a.volume.ToString("0.00", CultureInfo.InvariantCulture);
+			if (a.isPlaying && !sounds.Contains(sound)) sounds.Add(sound);
+		}
+		Console.WriteLine("sounds: " + string.Join(", ", sounds));
+	}
+
+	// A text is drawn when its renderer (if any) is on and it lies on the screen.
+	static bool IsDrawn(Component c)
+	{
+		Renderer r = c.GetComponent<Renderer>();
+		Vector3 p = sCamera.WorldToScreenPoint(c.transform.position);
+		return (r == null || r.enabled) && p.x >= 0f && p.x <= Screen.width && p.y >= 0f && p.y <= Screen.height;
 	}
 
 	// The phone's home button: the game is paused, then ends (the engine saves PlayerPrefs on

@@ -196,14 +196,14 @@ public class GameData : EL_Singleton<GameData>
     /// </summary>
     public static void Save(bool iIsForce)
     {
-        bool tIsUnlockAll = GameDebug.IsUnlockAll();
-        GameDebug.SetUnlockAll(false);
-
         //起動してから最初はIsForceで保存する.
         if(!iIsForce && SceneManager.GetCurrentScene() == Game.Scene.MAIN)
         {
             return;
         }
+
+        bool tIsUnlockAll = GameDebug.IsUnlockAll();
+        GameDebug.SetUnlockAll(false);
 
         SetInt(KEY_MAJOR_VERSION, MAJOR_VERSION);
         SetInt(KEY_MINOR_VERSION, MINOR_VERSION);

@@ -41,6 +41,7 @@ public class GameInitializer : MonoBehaviour
         }
 
 		Application.targetFrameRate = 60;
+		EL_FrameAnimation.SetTimeStep( 1.0f / Application.targetFrameRate );
 
         Screen.autorotateToLandscapeLeft = true;
         Screen.autorotateToLandscapeRight = true;
