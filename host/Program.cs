@@ -229,6 +229,19 @@ public static class Program
 			if (a.isPlaying && !sounds.Contains(sound)) sounds.Add(sound);
 		}
 		Console.WriteLine("sounds: " + string.Join(", ", sounds));
+		// The surfer: the board, wear and collar models around it and the way it faces (degrees).
+		foreach (PlayerBuilder p in UnityEngine.Object.FindObjectsOfType(typeof(PlayerBuilder)))
+		{
+			if (!p.gameObject.activeInHierarchy) continue;
+			List<string> models = new List<string>();
+			foreach (Transform t in p.transform.parent.GetComponentsInChildren<Transform>())
+			{
+				string name = t.name.Replace("(Clone)", "");
+				if (name.StartsWith("Board_") || name.StartsWith("Wear_") && !name.EndsWith("_Spine1") || name.StartsWith("Collar_")) models.Add(name);
+			}
+			Vector3 f = p.transform.rotation * Vector3.forward;
+			Console.WriteLine("model: " + string.Join(", ", models) + " facing " + Math.Round(Math.Atan2(f.x, f.z) * 180.0 / Math.PI));
+		}
 	}
 
 	// A text is drawn when its renderer (if any) is on and it lies on the screen.

@@ -1,9 +1,11 @@
 /*
  * Stands in for EZ GUI's UIManager, the UI library's input dispatcher, and EZCameraSettings.
- * Each frame it reads the touches from Input. A touch that begins is cast as a ray from each UI
- * camera in turn against that camera's layers; the first collider hit hands a PRESS to its
- * UIButton, which is remembered for that finger. When the finger ends, the remembered button gets
- * TAP if a ray at the release point still hits it, otherwise RELEASE_OFF.
+ * Each frame, after the scene's Updates (in LateUpdate), it reads the touches from Input, so the
+ * handlers a tap calls come after what the scripts did with that frame's touches. A touch that
+ * begins is cast as a ray from each UI camera in turn against that camera's layers; the first
+ * collider hit hands a PRESS to its UIButton, which is remembered for that finger. When the
+ * finger ends, the remembered button gets TAP if a ray at the release point still hits it,
+ * otherwise RELEASE_OFF.
  */
 using System;
 using System.Collections.Generic;
@@ -43,7 +45,7 @@ public class UIManager : MonoBehaviour
 		if (instance == null) { instance = this; }
 	}
 
-	protected virtual void Update()
+	protected virtual void LateUpdate()
 	{
 		for (int i = 0; i < Input.touchCount; i++)
 		{
