@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -39,6 +40,43 @@ public static class HostRunner
 			File.Delete(scriptFile);
 			return output + error.Result;
 		}
+	}
+
+	/// <summary>
+	/// The save of a first start: Japanese, tutorial question No, Start, today's bonus box (150 coins,
+	/// the first board, wear and collar owned, no stage unlocked).
+	/// </summary>
+	public static readonly Lazy<string[]> FirstStartSave = new Lazy<string[]>(() =>
+	{
+		string dir = NewPrefsDir();
+		Run("wait 3\ntap Japanese\ntap OK\nwait 2\ntap No\nwait 2\nwait 3\ntap Start\nwait 5\ntap TodayBox\nwait 4\ntap OK\nwait 2\nquit\n", dir);
+		return File.ReadAllLines(Path.Combine(dir, "PlayerPrefs.txt"));
+	});
+
+	/// <summary>Runs on a copy of the first start's save with some keys set ("key", "i|s|f", value).</summary>
+	public static string RunOnSave(string script, out string dir, params string[] keys)
+	{
+		dir = NewPrefsDir();
+		List<string> lines = FirstStartSave.Value.ToList();
+		for (int i = 0; i < keys.Length; i += 3)
+		{
+			lines.RemoveAll(l => l.StartsWith(keys[i] + "\t"));
+			lines.Add(keys[i] + "\t" + keys[i + 1] + "\t" + keys[i + 2]);
+		}
+		File.WriteAllLines(Path.Combine(dir, "PlayerPrefs.txt"), lines);
+		return Run(script, dir);
+	}
+
+	/// <summary>A value in the save of a run.</summary>
+	public static string Saved(string dir, string key)
+	{
+		return File.ReadAllLines(Path.Combine(dir, "PlayerPrefs.txt")).First(l => l.StartsWith(key + "\t")).Split('\t')[2];
+	}
+
+	/// <summary>A Japanese GameStrings text, formatted.</summary>
+	public static string Text(string id, params object[] args)
+	{
+		return string.Format(GameString(id, "Japanese"), args);
 	}
 
 	/// <summary>Text of a GameStrings entry as the data holds it.</summary>

@@ -15,35 +15,10 @@ public class ItemSelectTests
 	const string TO_ITEM_SELECT = "wait 3\ntap Start\nwait 5\ntap Item\nwait 4\n";
 	const string NEXT_ITEM = "swipe 500 90 300 90 0.3\nwait 1\n";
 
-	static readonly Lazy<string[]> sSave = new Lazy<string[]>(() =>
-	{
-		string dir = HostRunner.NewPrefsDir();
-		HostRunner.Run("wait 3\ntap Japanese\ntap OK\nwait 2\ntap No\nwait 2\ntap Start\nwait 5\ntap TodayBox\nwait 4\ntap OK\nwait 2\nquit\n", dir);
-		return File.ReadAllLines(Path.Combine(dir, "PlayerPrefs.txt"));
-	});
-
-	static string Text(string id, params object[] args)
-	{
-		return string.Format(HostRunner.GameString(id, "Japanese"), args);
-	}
-
-	/// <summary>Starts on a copy of the save with some keys set ("key", "i", value), then shows after each step.</summary>
+	/// <summary>Starts on a copy of the first start's save with some keys set, then shows after each step.</summary>
 	static string[] Play(string script, out string dir, params string[] keys)
 	{
-		dir = HostRunner.NewPrefsDir();
-		List<string> lines = sSave.Value.ToList();
-		for (int i = 0; i < keys.Length; i += 3)
-		{
-			lines.RemoveAll(l => l.StartsWith(keys[i] + "\t"));
-			lines.Add(keys[i] + "\t" + keys[i + 1] + "\t" + keys[i + 2]);
-		}
-		File.WriteAllLines(Path.Combine(dir, "PlayerPrefs.txt"), lines);
-		return HostRunner.Run(script + "quit\n", dir).Split("> show").Skip(1).ToArray();
-	}
-
-	static string Saved(string dir, string key)
-	{
-		return File.ReadAllLines(Path.Combine(dir, "PlayerPrefs.txt")).First(l => l.StartsWith(key + "\t")).Split('\t')[2];
+		return HostRunner.RunOnSave(script + "quit\n", out dir, keys).Split("> show").Skip(1).ToArray();
 	}
 
 	[Fact]
@@ -56,7 +31,7 @@ public class ItemSelectTests
 		Assert.Contains("scene: ITEM_SELECT", shows[0]);
 		Assert.Contains("menus: Menu_ItemSelect", shows[0]);
 		Assert.Contains("text PocketCoin: 150", shows[0]);
-		Assert.Contains("text Name: " + Text("Board_Name_001"), shows[0]);
+		Assert.Contains("text Name: " + HostRunner.Text("Board_Name_001"), shows[0]);
 		Assert.Contains("button EquippedButton", shows[0]);
 		Assert.DoesNotContain("button Boad", shows[0]);
 		Assert.Contains("bgm: ITEM_SELECT_BGM", shows[0]);
@@ -71,18 +46,18 @@ public class ItemSelectTests
 		string dir;
 		string[] shows = Play(TO_ITEM_SELECT + "tap Wear\nwait 1\nshow\n" + NEXT_ITEM + "show\ntap Collar\nwait 1\nshow\n", out dir, "CL_002_Unlocked", "i", "1", "PL_CollarID", "i", "2");
 
-		Assert.Contains("text Name: " + Text("Wear_Name_001"), shows[0]);
+		Assert.Contains("text Name: " + HostRunner.Text("Wear_Name_001"), shows[0]);
 		Assert.Contains("text Equal: speed=", shows[0]);
 		Assert.Contains("button Boad", shows[0]);
 		Assert.DoesNotContain("button Wear", shows[0]);
-		Assert.Contains("text Name: " + Text("Wear_Name_002"), shows[1]);
+		Assert.Contains("text Name: " + HostRunner.Text("Wear_Name_002"), shows[1]);
 		Assert.Contains("text Speed: 30", shows[1]);
 		Assert.Contains("text Roll: 30", shows[1]);
 		Assert.Contains("text Up: speed+", shows[1]);
 		Assert.Contains("text Up: turn+", shows[1]);
 		Assert.Contains("text Coin: 400", shows[1]);
 		Assert.Contains("button Buy", shows[1]);
-		Assert.Contains("text Name: " + Text("Collar_Name_002"), shows[2]);
+		Assert.Contains("text Name: " + HostRunner.Text("Collar_Name_002"), shows[2]);
 		Assert.Contains("button EquippedButton", shows[2]);
 	}
 
@@ -93,18 +68,18 @@ public class ItemSelectTests
 		string[] shows = Play(TO_ITEM_SELECT + "tap Collar\n" + NEXT_ITEM + "tap Buy\nwait 1\nshow\ntap Yes\nwait 0.2\nshow\nwait 2\nshow\ntap Yes\nwait 1\nshow\n"
 			+ NEXT_ITEM + "tap Buy\nwait 1\nshow\ntap OK\nwait 1\n", out dir);
 
-		Assert.Contains("text Message: " + Text("Item_Buy_Question", Text("Collar_Name_002")), shows[0]);
+		Assert.Contains("text Message: " + HostRunner.Text("Item_Buy_Question", HostRunner.Text("Collar_Name_002")), shows[0]);
 		Assert.Contains("text Coin: 100", shows[0]);
 		Assert.Contains("text PocketCoin: 50", shows[1]);
 		Assert.Contains("button Equip", shows[1]);
 		Assert.Matches("sounds: .*EQUIPLOCK", shows[1]);
-		Assert.Contains("text Message: " + Text("Item_Buy_Result_Question", Text("Collar_Name_002")), shows[2]);
+		Assert.Contains("text Message: " + HostRunner.Text("Item_Buy_Result_Question", HostRunner.Text("Collar_Name_002")), shows[2]);
 		Assert.Contains("button EquippedButton", shows[3]);
-		Assert.Contains("text Message: " + Text("Fail_UnLock_Format"), shows[4]);
-		Assert.Equal("1", Saved(dir, "CL_002_Unlocked"));
-		Assert.Equal("0", Saved(dir, "CL_003_Unlocked"));
-		Assert.Equal("2", Saved(dir, "PL_CollarID"));
-		Assert.Equal("50", Saved(dir, "PL_Coin"));
+		Assert.Contains("text Message: " + HostRunner.Text("Fail_UnLock_Format"), shows[4]);
+		Assert.Equal("1", HostRunner.Saved(dir, "CL_002_Unlocked"));
+		Assert.Equal("0", HostRunner.Saved(dir, "CL_003_Unlocked"));
+		Assert.Equal("2", HostRunner.Saved(dir, "PL_CollarID"));
+		Assert.Equal("50", HostRunner.Saved(dir, "PL_Coin"));
 	}
 
 	[Fact]
@@ -119,8 +94,8 @@ public class ItemSelectTests
 		Assert.Contains("button EquippedButton", shows[1]);
 		Assert.Contains("text Equal: speed=", shows[1]);
 		Assert.Matches("sounds: .*EQUIP ", shows[1]);
-		Assert.Equal("2", Saved(dir, "PL_BoardID"));
-		Assert.Contains("text Name: " + Text("Board_Name_002"), again[0]);
+		Assert.Equal("2", HostRunner.Saved(dir, "PL_BoardID"));
+		Assert.Contains("text Name: " + HostRunner.Text("Board_Name_002"), again[0]);
 		Assert.Contains("button EquippedButton", again[0]);
 		Assert.Contains("model: Board_002, Wear_001, Collar_001", again[0]);
 	}

@@ -13,41 +13,15 @@ public class StageSelectTests
 {
 	const string TO_STAGE_SELECT = "wait 3\ntap Start\nwait 5\n";
 
-	static readonly Lazy<string[]> sSave = new Lazy<string[]>(() =>
-	{
-		string dir = HostRunner.NewPrefsDir();
-		HostRunner.Run("wait 3\ntap Japanese\ntap OK\nwait 2\ntap No\nwait 2\n" + TO_STAGE_SELECT + "tap TodayBox\nwait 4\ntap OK\nwait 2\nquit\n", dir);
-		return File.ReadAllLines(Path.Combine(dir, "PlayerPrefs.txt"));
-	});
-
-	static string Text(string id, params object[] args)
-	{
-		return string.Format(HostRunner.GameString(id, "Japanese"), args);
-	}
-
-	/// <summary>Starts on a copy of the save with some keys set ("key", "i|s", value).</summary>
 	static string Play(string script, out string dir, params string[] keys)
 	{
-		dir = HostRunner.NewPrefsDir();
-		List<string> lines = sSave.Value.ToList();
-		for (int i = 0; i < keys.Length; i += 3)
-		{
-			lines.RemoveAll(l => l.StartsWith(keys[i] + "\t"));
-			lines.Add(keys[i] + "\t" + keys[i + 1] + "\t" + keys[i + 2]);
-		}
-		File.WriteAllLines(Path.Combine(dir, "PlayerPrefs.txt"), lines);
-		return HostRunner.Run(script, dir);
+		return HostRunner.RunOnSave(script, out dir, keys);
 	}
 
 	static string Play(string script, params string[] keys)
 	{
 		string dir;
 		return Play(script, out dir, keys);
-	}
-
-	static string Saved(string dir, string key)
-	{
-		return File.ReadAllLines(Path.Combine(dir, "PlayerPrefs.txt")).First(l => l.StartsWith(key + "\t")).Split('\t')[2];
 	}
 
 	[Fact]
@@ -57,16 +31,16 @@ public class StageSelectTests
 		string[] shows = output.Split("> show").Skip(1).ToArray();
 
 		Assert.DoesNotContain("Menu_DailyBonus", output);
-		Assert.Contains("text StageName: " + Text("Stage_Name_001"), shows[0]);
-		Assert.Contains("text StageCaption: " + Text("Stage_Description_001"), shows[0]);
+		Assert.Contains("text StageName: " + HostRunner.Text("Stage_Name_001"), shows[0]);
+		Assert.Contains("text StageCaption: " + HostRunner.Text("Stage_Description_001"), shows[0]);
 		Assert.Contains("text UnlockCoin: 100", shows[0]);
 		Assert.Contains("text CurrentCoin: 150", shows[0]);
 		Assert.Contains("bgm: StageSelect", shows[0]);
-		Assert.Contains("text StageName: " + Text("Stage_Name_002"), shows[1]);
+		Assert.Contains("text StageName: " + HostRunner.Text("Stage_Name_002"), shows[1]);
 		Assert.Matches("sounds: .*SE_Cursor", shows[1]);
 		Assert.Contains("text UnlockCoin: 300", shows[1]);
-		Assert.Contains("text StageName: " + Text("Stage_Name_007"), shows[2]);
-		Assert.Contains("text StageName: " + Text("Stage_Name_001"), shows[3]);
+		Assert.Contains("text StageName: " + HostRunner.Text("Stage_Name_007"), shows[2]);
+		Assert.Contains("text StageName: " + HostRunner.Text("Stage_Name_001"), shows[3]);
 	}
 
 	[Fact]
@@ -76,11 +50,11 @@ public class StageSelectTests
 		string output = Play(TO_STAGE_SELECT + "tap UnLock\nwait 1\nshow\ntap Yes\nwait 0.5\nshow\nswipe 600 240 200 240 0.5\nwait 1\ntap UnLock\nwait 1\nshow\ntap OK\nwait 1\nquit\n", out dir);
 		string[] shows = output.Split("> show").Skip(1).ToArray();
 
-		Assert.Contains("text Message: " + Text("Stage_Unlock_Question", Text("Stage_Name_001")), shows[0]);
+		Assert.Contains("text Message: " + HostRunner.Text("Stage_Unlock_Question", HostRunner.Text("Stage_Name_001")), shows[0]);
 		Assert.Contains("text HighScore: 0", shows[1]);
 		Assert.Contains("text CurrentCoin: 50", shows[1]);
 		Assert.Matches("sounds: .*SE_Tougth", shows[1]);
-		Assert.Contains("text Message: " + Text("Fail_UnLock_Format"), shows[2]);
+		Assert.Contains("text Message: " + HostRunner.Text("Fail_UnLock_Format"), shows[2]);
 
 		output = HostRunner.Run(TO_STAGE_SELECT + "show\nquit\n", dir);
 		Assert.Contains("text HighScore: 0", output);
@@ -121,11 +95,11 @@ public class StageSelectTests
 		string[] shows = output.Split("> show").Skip(1).ToArray();
 
 		Assert.Contains("menus: Menu_StageSelect, Menu_DailyBonus", shows[0]);
-		Assert.Contains("text Message: " + Text("DailyBonus_MessageFormat", Text("DailyBonus_Contents_Format", coins)), shows[1]);
+		Assert.Contains("text Message: " + HostRunner.Text("DailyBonus_MessageFormat", HostRunner.Text("DailyBonus_Contents_Format", coins)), shows[1]);
 		Assert.Contains("text CurrentCoin: " + (150 + coins), shows[1]);
 		Assert.DoesNotContain("Menu_DailyBonus", shows[2]);
-		Assert.Equal(nextIndex, Saved(dir, "DB_Index"));
-		Assert.Equal((150 + coins).ToString(), Saved(dir, "PL_Coin"));
+		Assert.Equal(nextIndex, HostRunner.Saved(dir, "DB_Index"));
+		Assert.Equal((150 + coins).ToString(), HostRunner.Saved(dir, "PL_Coin"));
 	}
 
 	[Fact]
@@ -137,9 +111,9 @@ public class StageSelectTests
 
 		Assert.Contains("text Name: " + name, shows[0]);
 		Assert.Contains("text Name: 広告なし", shows[0]);
-		Assert.Contains("text Message: " + Text("Store_PurchaseQuestion", name), shows[0]);
+		Assert.Contains("text Message: " + HostRunner.Text("Store_PurchaseQuestion", name), shows[0]);
 		Assert.Contains("Dialog_Purchase", shows[1]);
-		Assert.Contains("text Message: " + Text("Products_PurchaseMessage_Cancelled", name), shows[1]);
+		Assert.Contains("text Message: " + HostRunner.Text("Products_PurchaseMessage_Cancelled", name), shows[1]);
 		Assert.Contains("text CurrentCoin: 150", shows[1]);
 		Assert.Contains("menus: Menu_StageSelect\n", shows[2]);
 	}
@@ -150,8 +124,8 @@ public class StageSelectTests
 		string output = Play(TO_STAGE_SELECT + "tap CoinBG\nwait 1\ntap Product_2\nwait 1\nshow\ntap OK\nwait 1\ntap Product_1\nwait 1\nshow\nquit\n", "IsReleaseAd", "i", "1", "PL_Coin", "i", "999999000");
 		string[] shows = output.Split("> show").Skip(1).ToArray();
 
-		Assert.Contains("text Message: " + Text("Store_AlreadyPurchased"), shows[0]);
-		Assert.Contains("text Message: " + Text("Store_TooManyPocket"), shows[1]);
+		Assert.Contains("text Message: " + HostRunner.Text("Store_AlreadyPurchased"), shows[0]);
+		Assert.Contains("text Message: " + HostRunner.Text("Store_TooManyPocket"), shows[1]);
 	}
 
 	[Fact]
@@ -160,8 +134,8 @@ public class StageSelectTests
 		string dir;
 		string output = Play("wait 3\nshow\ntap OK\nwait 1\nquit\n", out dir, "Products_PurchaseCount", "i", "1", "Products_Purchase_000_ID", "s", "ancientsurfer_coin_001", "Products_Purchase_000_State", "s", "Succeeded");
 
-		Assert.Contains("text Message: " + Text("Products_PurchaseMessage_Succeeded", "コイン1000枚"), output);
-		Assert.Equal("1150", Saved(dir, "PL_Coin"));
+		Assert.Contains("text Message: " + HostRunner.Text("Products_PurchaseMessage_Succeeded", "コイン1000枚"), output);
+		Assert.Equal("1150", HostRunner.Saved(dir, "PL_Coin"));
 		Assert.DoesNotContain("Dialog_Purchase", HostRunner.Run("wait 3\nshow\nquit\n", dir));
 	}
 }
