@@ -73,6 +73,14 @@ public static class HostRunner
 		return File.ReadAllLines(Path.Combine(dir, "PlayerPrefs.txt")).First(l => l.StartsWith(key + "\t")).Split('\t')[2];
 	}
 
+	/// <summary>What the n-th "show" printed (0-based).</summary>
+	public static string Screen(string output, int n)
+	{
+		string rest = output.Split("> show\n")[n + 1];
+		int end = rest.IndexOf("\n> ");
+		return end < 0 ? rest : rest.Substring(0, end + 1);
+	}
+
 	/// <summary>A Japanese GameStrings text, formatted.</summary>
 	public static string Text(string id, params object[] args)
 	{

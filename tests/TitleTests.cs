@@ -13,14 +13,6 @@ public class TitleTests
 	// On the title with the tutorial question answered No.
 	const string TITLE = QUESTION + "tap No\nwait 1\n";
 
-	// What the n-th "show" printed (0-based).
-	static string Screen(string output, int n)
-	{
-		string rest = output.Split("> show\n")[n + 1];
-		int end = rest.IndexOf("\n> ");
-		return end < 0 ? rest : rest.Substring(0, end + 1);
-	}
-
 	static string Dots(string screen)
 	{
 		return string.Concat(Regex.Matches(screen, @"text Dot\w+: (.)").Select(m => m.Groups[1].Value));
@@ -46,11 +38,11 @@ public class TitleTests
 		string first = HostRunner.Run("wait 3\ntap English\nshow\ntap OK\nwait 2\nshow\ntap No\nwait 1\nquit\n", prefs);
 		string second = HostRunner.Run("wait 5\nshow\nkey escape\nwait 1\nshow\nquit\n", prefs);
 
-		Assert.Contains("text SelectedEnglish: ✓", Screen(first, 0));
-		Assert.DoesNotContain("SelectedJapanese", Screen(first, 0));
-		Assert.Contains("text Message: " + HostRunner.GameString("Tutorial_001", "English") + "\ntext Label: Yes\ntext Label: No\n", Screen(first, 1));
-		Assert.Matches(@"^scene: TITLE\n(.*\n)?menus: Menu_Title\n", Screen(second, 0));
-		Assert.Contains("text Message: " + HostRunner.GameString("System_QuitMessage", "English") + "\ntext Label: Yes\n", Screen(second, 1));
+		Assert.Contains("text SelectedEnglish: ✓", HostRunner.Screen(first, 0));
+		Assert.DoesNotContain("SelectedJapanese", HostRunner.Screen(first, 0));
+		Assert.Contains("text Message: " + HostRunner.GameString("Tutorial_001", "English") + "\ntext Label: Yes\ntext Label: No\n", HostRunner.Screen(first, 1));
+		Assert.Matches(@"^scene: TITLE\n(.*\n)?menus: Menu_Title\n", HostRunner.Screen(second, 0));
+		Assert.Contains("text Message: " + HostRunner.GameString("System_QuitMessage", "English") + "\ntext Label: Yes\n", HostRunner.Screen(second, 1));
 	}
 
 	[Fact]
@@ -59,8 +51,8 @@ public class TitleTests
 		string prefs = HostRunner.NewPrefsDir();
 		string output = HostRunner.Run(QUESTION + "show\ntap No\nwait 1\nshow\nquit\n", prefs);
 
-		Assert.Contains("text Label: はい\ntext Label: いいえ\n", Screen(output, 0));
-		Assert.Contains("button Help\nbutton Option\nbutton Credit\n", Screen(output, 1));
+		Assert.Contains("text Label: はい\ntext Label: いいえ\n", HostRunner.Screen(output, 0));
+		Assert.Contains("button Help\nbutton Option\nbutton Credit\n", HostRunner.Screen(output, 1));
 		Assert.Contains("TutorialEnabled\ti\t0\n", Prefs(prefs));
 		Assert.Contains("PL_Coin\ti\t100\n", Prefs(prefs));
 	}
@@ -70,7 +62,7 @@ public class TitleTests
 	{
 		string output = HostRunner.Run(QUESTION + "tap Yes\nwait 2\nshow\nquit\n");
 
-		Assert.Contains("button Start\nbutton Help (disabled)\nbutton Option (disabled)\nbutton Credit (disabled)\n", Screen(output, 0));
+		Assert.Contains("button Start\nbutton Help (disabled)\nbutton Option (disabled)\nbutton Credit (disabled)\n", HostRunner.Screen(output, 0));
 	}
 
 	[Fact]
@@ -78,8 +70,8 @@ public class TitleTests
 	{
 		string output = HostRunner.Run(TITLE + "tap Start\nwait 3\nshow\nquit\n");
 
-		Assert.StartsWith("scene: STAGE_SELECT\n", Screen(output, 0));
-		Assert.Contains("bgm: StageSelect\n", Screen(output, 0));
+		Assert.StartsWith("scene: STAGE_SELECT\n", HostRunner.Screen(output, 0));
+		Assert.Contains("bgm: StageSelect\n", HostRunner.Screen(output, 0));
 	}
 
 	[Fact]
@@ -88,14 +80,14 @@ public class TitleTests
 		string output = HostRunner.Run(TITLE + "tap Credit\nwait 3\nshow\nwait 5\nshow\nswipe 400 100 400 400 0.5\nshow\nkey escape\nwait 3\nshow\nquit\n");
 		string[] lines = { HostRunner.GameString("Credits_Text_000", "Japanese"), HostRunner.GameString("Credits_Text_001", "Japanese"), HostRunner.GameString("Credits_Text_002", "Japanese") };
 
-		Assert.StartsWith("scene: CREDITS\n", Screen(output, 0));
-		Assert.Contains("text Line0: " + lines[0] + "\ntext Line1: " + lines[1] + "\n", Screen(output, 0));
-		Assert.Contains("text Line1: " + lines[1] + "\ntext Line2: " + lines[2] + "\n", Screen(output, 1));
-		Assert.DoesNotContain("Line0", Screen(output, 1));
-		Assert.DoesNotContain("Line1", Screen(output, 2));
+		Assert.StartsWith("scene: CREDITS\n", HostRunner.Screen(output, 0));
+		Assert.Contains("text Line0: " + lines[0] + "\ntext Line1: " + lines[1] + "\n", HostRunner.Screen(output, 0));
+		Assert.Contains("text Line1: " + lines[1] + "\ntext Line2: " + lines[2] + "\n", HostRunner.Screen(output, 1));
+		Assert.DoesNotContain("Line0", HostRunner.Screen(output, 1));
+		Assert.DoesNotContain("Line1", HostRunner.Screen(output, 2));
 		Assert.DoesNotContain("Line3", output);
-		Assert.StartsWith("scene: TITLE\n", Screen(output, 3));
-		for (int i = 0; i < 4; i++) Assert.Contains("bgm: TITLE_BGM\nsounds: TITLE_BGM 0.80, WATER_01 1.00\n", Screen(output, i));
+		Assert.StartsWith("scene: TITLE\n", HostRunner.Screen(output, 3));
+		for (int i = 0; i < 4; i++) Assert.Contains("bgm: TITLE_BGM\nsounds: TITLE_BGM 0.80, WATER_01 1.00\n", HostRunner.Screen(output, i));
 	}
 
 	[Fact]
@@ -103,11 +95,11 @@ public class TitleTests
 	{
 		string output = HostRunner.Run(TITLE + "tap Help\nwait 1\nshow\nswipe 600 260 300 260 0.3\nwait 1\nshow\nkey escape\nwait 1\nshow\nquit\n");
 
-		Assert.Contains("menus: Menu_Title, Menu_Help\n", Screen(output, 0));
-		Assert.Contains("text Description: " + HostRunner.GameString("Help_001", "Japanese") + "\n", Screen(output, 0));
-		Assert.Equal("●○○○", Dots(Screen(output, 0)));
-		Assert.Equal("○●○○", Dots(Screen(output, 1)));
-		Assert.Contains("menus: Menu_Title\n", Screen(output, 2));
+		Assert.Contains("menus: Menu_Title, Menu_Help\n", HostRunner.Screen(output, 0));
+		Assert.Contains("text Description: " + HostRunner.GameString("Help_001", "Japanese") + "\n", HostRunner.Screen(output, 0));
+		Assert.Equal("●○○○", Dots(HostRunner.Screen(output, 0)));
+		Assert.Equal("○●○○", Dots(HostRunner.Screen(output, 1)));
+		Assert.Contains("menus: Menu_Title\n", HostRunner.Screen(output, 2));
 	}
 
 	[Fact]
@@ -118,18 +110,18 @@ public class TitleTests
 			+ "swipe 650 260 500 260 0.5\nshow\ntap Language/Next\nshow\ntap Help\nwait 1\nshow\ntap Back\nwait 1\nshow\ntap Back\nwait 1\nshow\nquit\n", prefs);
 		string second = HostRunner.Run("wait 5\ntap Option\nwait 1\nshow\nquit\n", prefs);
 
-		Assert.Contains("sounds: TITLE_BGM 0.00, WATER_01 1.00", Screen(first, 0));
-		Assert.Contains("sounds: TITLE_BGM 0.00, WATER_01 0.00, SE_Cursor 0.00, UI_TAP_REPEAT 0.00\n", Screen(first, 1));
-		Assert.Contains("sounds: TITLE_BGM 0.50, WATER_01 0.00", Screen(first, 2));
-		Assert.Contains("UI_TAP_REPEAT 0.50", Screen(first, 3));
-		Assert.Contains("text Japanese: 日本語\n", Screen(first, 2));
-		Assert.Contains("text English: English\n", Screen(first, 4));
-		Assert.DoesNotContain("日本語", Screen(first, 4));
-		Assert.Contains("menus: Menu_Title, Menu_Option, Menu_Help\n", Screen(first, 5));
-		Assert.Contains("menus: Menu_Title, Menu_Option\n", Screen(first, 6));
-		Assert.Contains("menus: Menu_Title\n", Screen(first, 7));
-		Assert.Contains("text English: English\n", Screen(second, 0));
-		Assert.Contains("sounds: TITLE_BGM 0.50, WATER_01 0.50", Screen(second, 0));
+		Assert.Contains("sounds: TITLE_BGM 0.00, WATER_01 1.00", HostRunner.Screen(first, 0));
+		Assert.Contains("sounds: TITLE_BGM 0.00, WATER_01 0.00, SE_Cursor 0.00, UI_TAP_REPEAT 0.00\n", HostRunner.Screen(first, 1));
+		Assert.Contains("sounds: TITLE_BGM 0.50, WATER_01 0.00", HostRunner.Screen(first, 2));
+		Assert.Contains("UI_TAP_REPEAT 0.50", HostRunner.Screen(first, 3));
+		Assert.Contains("text Japanese: 日本語\n", HostRunner.Screen(first, 2));
+		Assert.Contains("text English: English\n", HostRunner.Screen(first, 4));
+		Assert.DoesNotContain("日本語", HostRunner.Screen(first, 4));
+		Assert.Contains("menus: Menu_Title, Menu_Option, Menu_Help\n", HostRunner.Screen(first, 5));
+		Assert.Contains("menus: Menu_Title, Menu_Option\n", HostRunner.Screen(first, 6));
+		Assert.Contains("menus: Menu_Title\n", HostRunner.Screen(first, 7));
+		Assert.Contains("text English: English\n", HostRunner.Screen(second, 0));
+		Assert.Contains("sounds: TITLE_BGM 0.50, WATER_01 0.50", HostRunner.Screen(second, 0));
 	}
 
 	[Fact]
@@ -137,9 +129,9 @@ public class TitleTests
 	{
 		string output = HostRunner.Run(TITLE + "key escape\nwait 1\nshow\ntap No\nwait 1\nshow\nkey escape\nwait 1\ntap Yes\nshow\n");
 
-		Assert.Contains("menus: Menu_Title, Dialog_Quit\ntext Copyright: ", Screen(output, 0));
-		Assert.Contains("text Message: " + HostRunner.GameString("System_QuitMessage", "Japanese") + "\ntext Label: はい\ntext Label: いいえ\n", Screen(output, 0));
-		Assert.Contains("menus: Menu_Title\n", Screen(output, 1));
+		Assert.Contains("menus: Menu_Title, Dialog_Quit\ntext Copyright: ", HostRunner.Screen(output, 0));
+		Assert.Contains("text Message: " + HostRunner.GameString("System_QuitMessage", "Japanese") + "\ntext Label: はい\ntext Label: いいえ\n", HostRunner.Screen(output, 0));
+		Assert.Contains("menus: Menu_Title\n", HostRunner.Screen(output, 1));
 		Assert.EndsWith("> tap Yes\napplication quit\n", output);
 	}
 }

@@ -19,14 +19,6 @@ public class TutorialTests
 		return "text Message: " + HostRunner.GameString(string.Format("Tutorial_{0}_Message{1:000}", name, index), "Japanese") + "\n";
 	}
 
-	// What the n-th "show" printed (0-based).
-	static string Screen(string output, int n)
-	{
-		string rest = output.Split("> show\n")[n + 1];
-		int end = rest.IndexOf("\n> ");
-		return end < 0 ? rest : rest.Substring(0, end + 1);
-	}
-
 	// A save with the tutorial on, its first `done` phases finished and stage 1 bought.
 	static string Saved(int done)
 	{
@@ -42,10 +34,10 @@ public class TutorialTests
 	{
 		string output = HostRunner.Run(YES + "show\ntap Start\nwait 3\nshow\nquit\n");
 
-		Assert.Contains("text UI_TutorialTap: ☟\ntext UI_TutorialTapTextJP: タップ\n", Screen(output, 0));
-		Assert.Contains("scene: STAGE_SELECT\n", Screen(output, 1));
-		Assert.Contains(Message("StageSelect1", 0), Screen(output, 1));
-		Assert.DoesNotContain("UI_Tutorial", Screen(output, 1));
+		Assert.Contains("text UI_TutorialTap: ☟\ntext UI_TutorialTapTextJP: タップ\n", HostRunner.Screen(output, 0));
+		Assert.Contains("scene: STAGE_SELECT\n", HostRunner.Screen(output, 1));
+		Assert.Contains(Message("StageSelect1", 0), HostRunner.Screen(output, 1));
+		Assert.DoesNotContain("UI_Tutorial", HostRunner.Screen(output, 1));
 	}
 
 	[Fact]
@@ -55,16 +47,16 @@ public class TutorialTests
 			+ "swipe 600 240 200 240 0.5\nwait 3\n" + CLOSE + "show\nswipe 200 240 600 240 0.5\nwait 3\n" + Times(2, CLOSE)
 			+ "key escape\nwait 2\nshow\ntap UnLock\nwait 1\ntap Yes\nwait 3\nshow\n" + CLOSE + "tap Start\nwait 5\nshow\nquit\n");
 
-		Assert.Contains("button Back (disabled)\nbutton CoinBG (disabled)\nbutton Start (disabled)\nbutton Item (disabled)\n", Screen(output, 0));
-		Assert.Contains("text UI_TutorialSwipeToLeft: ←☜\ntext UI_TutorialSwipeTextJP: スワイプ\n", Screen(output, 1));
-		Assert.Contains("text UI_TutorialSwipe: ☞→\n", Screen(output, 2));
+		Assert.Contains("button Back (disabled)\nbutton CoinBG (disabled)\nbutton Start (disabled)\nbutton Item (disabled)\n", HostRunner.Screen(output, 0));
+		Assert.Contains("text UI_TutorialSwipeToLeft: ←☜\ntext UI_TutorialSwipeTextJP: スワイプ\n", HostRunner.Screen(output, 1));
+		Assert.Contains("text UI_TutorialSwipe: ☞→\n", HostRunner.Screen(output, 2));
 		// Escape is off: the tap guide on UnLock stays, with the coins topped up to stage 1's price.
-		Assert.Contains("scene: STAGE_SELECT\n", Screen(output, 3));
-		Assert.Contains("text CurrentCoin: 100\ntext UI_TutorialTap: ☟\n", Screen(output, 3));
-		Assert.Contains("button UnLock\n", Screen(output, 3));
-		Assert.Contains(Message("StageSelect1", 5), Screen(output, 4));
-		Assert.Contains("scene: MAIN\n", Screen(output, 5));
-		Assert.Contains(Message("Main", 0), Screen(output, 5));
+		Assert.Contains("scene: STAGE_SELECT\n", HostRunner.Screen(output, 3));
+		Assert.Contains("text CurrentCoin: 100\ntext UI_TutorialTap: ☟\n", HostRunner.Screen(output, 3));
+		Assert.Contains("button UnLock\n", HostRunner.Screen(output, 3));
+		Assert.Contains(Message("StageSelect1", 5), HostRunner.Screen(output, 4));
+		Assert.Contains("scene: MAIN\n", HostRunner.Screen(output, 5));
+		Assert.Contains(Message("Main", 0), HostRunner.Screen(output, 5));
 	}
 
 	[Fact]
@@ -74,15 +66,15 @@ public class TutorialTests
 			+ Times(4, CLOSE) + "wait 6\ntap Next\nwait 5\n" + Times(8, CLOSE) + "wait 60\n" + Times(2, CLOSE)
 			+ "key escape\nwait 2\nshow\ntap Stage\nwait 5\nshow\nquit\n", Saved(3));
 
-		Assert.Contains("text NextDescription: " + HostRunner.GameString("Tutorial_Next_Description", "Japanese"), Screen(output, 0));
-		Assert.Contains("text UI_TutorialDown: ▼\n", Screen(output, 0));
-		Assert.Contains("button Next\n", Screen(output, 0));
-		Assert.Contains(Message("Main", 5), Screen(output, 1));
-		Assert.Contains("menus: Menu_Main, Menu_Result\n", Screen(output, 2));
-		Assert.Contains("text UI_TutorialDown: ▼\n", Screen(output, 2));
-		Assert.Contains("button Item (disabled)\nbutton Retry (disabled)\nbutton Stage\n", Screen(output, 2));
-		Assert.Contains("scene: STAGE_SELECT\n", Screen(output, 3));
-		Assert.Contains(Message("StageSelect2", 0), Screen(output, 3));
+		Assert.Contains("text NextDescription: " + HostRunner.GameString("Tutorial_Next_Description", "Japanese"), HostRunner.Screen(output, 0));
+		Assert.Contains("text UI_TutorialDown: ▼\n", HostRunner.Screen(output, 0));
+		Assert.Contains("button Next\n", HostRunner.Screen(output, 0));
+		Assert.Contains(Message("Main", 5), HostRunner.Screen(output, 1));
+		Assert.Contains("menus: Menu_Main, Menu_Result\n", HostRunner.Screen(output, 2));
+		Assert.Contains("text UI_TutorialDown: ▼\n", HostRunner.Screen(output, 2));
+		Assert.Contains("button Item (disabled)\nbutton Retry (disabled)\nbutton Stage\n", HostRunner.Screen(output, 2));
+		Assert.Contains("scene: STAGE_SELECT\n", HostRunner.Screen(output, 3));
+		Assert.Contains(Message("StageSelect2", 0), HostRunner.Screen(output, 3));
 	}
 
 	[Fact]
@@ -90,10 +82,10 @@ public class TutorialTests
 	{
 		string output = HostRunner.Run(TO_STAGES + CLOSE + "show\ntap Item\nwait 4\nshow\nquit\n", Saved(4));
 
-		Assert.Contains("text UI_TutorialTap: ☟\n", Screen(output, 0));
-		Assert.Contains("button Back (disabled)\nbutton CoinBG (disabled)\nbutton Start (disabled)\nbutton Item\n", Screen(output, 0));
-		Assert.Contains("scene: ITEM_SELECT\n", Screen(output, 1));
-		Assert.Contains(Message("ItemSelect", 0), Screen(output, 1));
+		Assert.Contains("text UI_TutorialTap: ☟\n", HostRunner.Screen(output, 0));
+		Assert.Contains("button Back (disabled)\nbutton CoinBG (disabled)\nbutton Start (disabled)\nbutton Item\n", HostRunner.Screen(output, 0));
+		Assert.Contains("scene: ITEM_SELECT\n", HostRunner.Screen(output, 1));
+		Assert.Contains(Message("ItemSelect", 0), HostRunner.Screen(output, 1));
 	}
 
 	[Fact]
@@ -104,16 +96,16 @@ public class TutorialTests
 			+ "wait 1\nshow\ntap Buy\nwait 1\ntap Yes\nwait 2\nshow\nquit\n", prefs);
 		string second = HostRunner.Run("wait 5\nshow\ntap Start\nwait 4\nshow\nquit\n", prefs);
 
-		Assert.Contains("text UI_TutorialDown: ▼\n", Screen(output, 0));
-		Assert.Contains("button Back (disabled)\n", Screen(output, 0));
-		Assert.Contains("button Buy (disabled)\n", Screen(output, 0));
-		Assert.Contains(Message("ItemSelect", 1) + "text UI_TutorialUp: ▲\n", Screen(output, 1));
-		Assert.Contains("text PocketCoin: 1000\n", Screen(output, 2));
-		Assert.Contains("button Back\n", Screen(output, 2));
-		Assert.Contains("text PocketCoin: 500\n", Screen(output, 3));
+		Assert.Contains("text UI_TutorialDown: ▼\n", HostRunner.Screen(output, 0));
+		Assert.Contains("button Back (disabled)\n", HostRunner.Screen(output, 0));
+		Assert.Contains("button Buy (disabled)\n", HostRunner.Screen(output, 0));
+		Assert.Contains(Message("ItemSelect", 1) + "text UI_TutorialUp: ▲\n", HostRunner.Screen(output, 1));
+		Assert.Contains("text PocketCoin: 1000\n", HostRunner.Screen(output, 2));
+		Assert.Contains("button Back\n", HostRunner.Screen(output, 2));
+		Assert.Contains("text PocketCoin: 500\n", HostRunner.Screen(output, 3));
 		Assert.DoesNotContain("Tutorial", second);
-		Assert.Contains("button Help\n", Screen(second, 0));
-		Assert.Contains("menus: Menu_StageSelect, Menu_DailyBonus\n", Screen(second, 1));
+		Assert.Contains("button Help\n", HostRunner.Screen(second, 0));
+		Assert.Contains("menus: Menu_StageSelect, Menu_DailyBonus\n", HostRunner.Screen(second, 1));
 	}
 
 	[Fact]
