@@ -90,7 +90,7 @@ public class iTween : MonoBehaviour
 
 		if (t < 1f) { return; }
 		Finish();
-		Send("oncomplete", "oncompletetarget", mArgs["oncompleteparams"]);
+		Send("oncomplete", "oncompletetarget", null);
 	}
 
 	/// <summary>Takes the start values when the delay is over.</summary>

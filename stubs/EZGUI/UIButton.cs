@@ -14,30 +14,18 @@ public struct POINTER_INFO
 {
 	public enum INPUT_EVENT
 	{
-		NO_CHANGE,
 		PRESS,
-		RELEASE,
 		TAP,
-		MOVE,
-		MOVE_OFF,
-		RELEASE_OFF,
-		DRAG
+		RELEASE_OFF
 	}
 
 	public INPUT_EVENT evt;
-	/// <summary>The finger's id.</summary>
-	public int id;
-	/// <summary>The screen point of the finger, in pixels.</summary>
-	public Vector3 devicePos;
-	public Ray ray;
-	public RaycastHit hitInfo;
 }
 
 /// <summary>What Copy(SpriteRoot, ControlCopyFlags) takes from the other control.</summary>
 [Flags]
 public enum ControlCopyFlags
 {
-	None = 0,
 	Appearance = 1,
 	Settings = 2,
 	State = 4,
@@ -95,7 +83,6 @@ public class UIButton : SpriteRoot
 				if (live) { SetControlState(CONTROL_STATE.ACTIVE, false); }
 				break;
 			case POINTER_INFO.INPUT_EVENT.TAP:
-			case POINTER_INFO.INPUT_EVENT.RELEASE:
 			case POINTER_INFO.INPUT_EVENT.RELEASE_OFF:
 				// A held button lets go even when it was disabled or hidden meanwhile.
 				if (m_ctrlState == CONTROL_STATE.ACTIVE) { SetControlState(CONTROL_STATE.NORMAL, false); }

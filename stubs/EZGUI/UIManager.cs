@@ -18,7 +18,6 @@ public class EZCameraSettings
 	public Camera camera;
 	/// <summary>The layers the rays hit; all by default.</summary>
 	public int mask = -1;
-	public float rayDepth = float.PositiveInfinity;
 }
 
 public class UIManager : MonoBehaviour
@@ -50,10 +49,10 @@ public class UIManager : MonoBehaviour
 		for (int i = 0; i < Input.touchCount; i++)
 		{
 			Touch touch = Input.GetTouch(i);
-			POINTER_INFO ptr;
+			POINTER_INFO ptr = new POINTER_INFO();
 			if (touch.phase == TouchPhase.Began)
 			{
-				UIButton hit = Cast(touch, out ptr);
+				UIButton hit = Cast(touch);
 				if (hit == null) { continue; }
 				mPressed[touch.fingerId] = hit;
 				ptr.evt = POINTER_INFO.INPUT_EVENT.PRESS;
@@ -65,7 +64,7 @@ public class UIManager : MonoBehaviour
 				if (!mPressed.TryGetValue(touch.fingerId, out pressed)) { continue; }
 				mPressed.Remove(touch.fingerId);
 				if (pressed == null) { continue; }
-				UIButton hit = Cast(touch, out ptr);
+				UIButton hit = Cast(touch);
 				bool over = touch.phase == TouchPhase.Ended && hit == pressed;
 				ptr.evt = over ? POINTER_INFO.INPUT_EVENT.TAP : POINTER_INFO.INPUT_EVENT.RELEASE_OFF;
 				pressed.OnInput(ref ptr);
@@ -74,18 +73,15 @@ public class UIManager : MonoBehaviour
 	}
 
 	/// <summary>Returns the UIButton of the first collider hit from the UI cameras, or null.</summary>
-	private UIButton Cast(Touch touch, out POINTER_INFO ptr)
+	private UIButton Cast(Touch touch)
 	{
-		ptr = new POINTER_INFO();
-		ptr.id = touch.fingerId;
-		ptr.devicePos = new Vector3(touch.position.x, touch.position.y, 0f);
 		foreach (EZCameraSettings settings in uiCameras)
 		{
 			if (settings == null || settings.camera == null) { continue; }
-			ptr.ray = settings.camera.ScreenPointToRay(ptr.devicePos);
-			if (Physics.Raycast(ptr.ray, out ptr.hitInfo, settings.rayDepth, settings.mask))
+			RaycastHit hitInfo;
+			if (Physics.Raycast(settings.camera.ScreenPointToRay(touch.position), out hitInfo, float.PositiveInfinity, settings.mask))
 			{
-				return ptr.hitInfo.collider.GetComponent<UIButton>();
+				return hitInfo.collider.GetComponent<UIButton>();
 			}
 		}
 		return null;

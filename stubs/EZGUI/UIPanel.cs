@@ -13,9 +13,7 @@ public class UIPanelManager
 	public enum SHOW_MODE
 	{
 		BringInForward,
-		BringInBack,
-		DismissForward,
-		DismissBack
+		DismissForward
 	}
 }
 
@@ -77,7 +75,7 @@ public class UIPanelBase : MonoBehaviour
 	{
 		if (mTransitions == null)
 		{
-			mTransitions = new EZTransition[4];
+			mTransitions = new EZTransition[2];
 			for (int i = 0; i < mTransitions.Length; i++) { mTransitions[i] = new EZTransition(this); }
 		}
 		return mTransitions[(int)mode];

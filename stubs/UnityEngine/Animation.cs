@@ -14,27 +14,21 @@ namespace UnityEngine
 	{
 		Default = 0,
 		Once = 1,
-		Loop = 2,
-		PingPong = 4,
-		ClampForever = 8
+		Loop = 2
 	}
 
 	public enum PlayMode
 	{
-		StopSameLayer = 0,
-		StopAll = 4
+		StopSameLayer = 0
 	}
 
 	public enum QueueMode
 	{
-		CompleteOthers = 0,
-		PlayNow = 2
+		CompleteOthers = 0
 	}
 
 	public enum AnimationCullingType
 	{
-		AlwaysAnimate = 0,
-		BasedOnRenderers = 1
 	}
 
 	public class AnimationClip : Object
@@ -171,7 +165,7 @@ namespace UnityEngine
 		// Plays it once the others have stopped.
 		public AnimationState PlayQueued(string animation, QueueMode queue, PlayMode mode)
 		{
-			if (queue == QueueMode.PlayNow || !isPlaying) Play(animation, mode);
+			if (!isPlaying) Play(animation, mode);
 			else mQueued.Enqueue(animation);
 			return Get(animation);
 		}

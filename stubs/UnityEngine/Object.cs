@@ -50,14 +50,13 @@ namespace UnityEngine
 		// There are no scene unloads, so nothing needs keeping.
 		public static void DontDestroyOnLoad(Object target) { }
 
-		// Every live object of the type (or component on an active object), as an array of that type.
+		// Every live component of the type on an active object, as an array of that type.
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			var found = new List<Object>();
 			foreach (GameObject go in EngineLoop.sObjects)
 			{
 				if (go.mDestroyed || !go.activeInHierarchy) continue;
-				if (type.IsInstanceOfType(go)) found.Add(go);
 				foreach (Component c in go.mComponents)
 				{
 					if (!c.mDestroyed && type.IsInstanceOfType(c)) found.Add(c);
