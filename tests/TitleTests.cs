@@ -90,6 +90,25 @@ public class TitleTests
 		for (int i = 0; i < 4; i++) Assert.Contains("bgm: TITLE_BGM\nsounds: TITLE_BGM 0.80, WATER_01 1.00\n", HostRunner.Screen(output, i));
 	}
 
+	// The game cleared and its ending not seen: the credits hold no Back and end with the stage
+	// clear, which a tap leaves only once it has been shown for a while.
+	[Fact]
+	public void ClearedGameEndsWithTheStageClearOnce()
+	{
+		string dir;
+		string tap = "swipe 400 240 400 240 0\n";
+		string output = HostRunner.RunOnSave("wait 3\ntap Credit\nwait 2\nshow\n" + tap + "wait 1\nshow\nwait 5\n" + tap + "wait 3\nshow\ntap Credit\nwait 3\nshow\nquit\n",
+			out dir, "GameClear", "i", "1", "GameEnding", "i", "0");
+
+		Assert.DoesNotContain("CreateUI is not found", output);
+		Assert.StartsWith("scene: CREDITS\n", HostRunner.Screen(output, 0));
+		Assert.DoesNotContain("button Back", HostRunner.Screen(output, 0));
+		Assert.StartsWith("scene: CREDITS\n", HostRunner.Screen(output, 1));
+		Assert.StartsWith("scene: TITLE\n", HostRunner.Screen(output, 2));
+		Assert.Contains("button Back\n", HostRunner.Screen(output, 3));
+		Assert.Equal("1", HostRunner.Saved(dir, "GameEnding"));
+	}
+
 	[Fact]
 	public void HelpPagesTurnBySwipeAndBackClosesThem()
 	{
