@@ -127,7 +127,7 @@ public class TitleTests
 		string prefs = HostRunner.NewPrefsDir();
 		string first = HostRunner.Run(TITLE + "tap Option\nwait 1\ntap BGM/Off\nshow\ntap SE/Off\nshow\nhold BGMBar 0.5\nshow\n"
 			+ "swipe 650 260 500 260 0.5\nshow\ntap Language/Next\nshow\ntap Help\nwait 1\nshow\ntap Back\nwait 1\nshow\ntap Back\nwait 1\nshow\nquit\n", prefs);
-		string second = HostRunner.Run("wait 5\ntap Option\nwait 1\nshow\nquit\n", prefs);
+		string second = HostRunner.Run("wait 5\ntap Option\nwait 1\nshow\nkey f5\ntap BGM/Off\nhold BGMBar 0.5\nshow\nquit\n", prefs);
 
 		Assert.Contains("sounds: TITLE_BGM 0.00, WATER_01 1.00", HostRunner.Screen(first, 0));
 		Assert.Contains("sounds: TITLE_BGM 0.00, WATER_01 0.00, SE_Cursor 0.00, UI_TAP_REPEAT 0.00\n", HostRunner.Screen(first, 1));
@@ -141,6 +141,9 @@ public class TitleTests
 		Assert.Contains("menus: Menu_Title\n", HostRunner.Screen(first, 7));
 		Assert.Contains("text English: English\n", HostRunner.Screen(second, 0));
 		Assert.Contains("sounds: TITLE_BGM 0.50, WATER_01 0.50", HostRunner.Screen(second, 0));
+		// At 1280x720 the bar's middle gives about half (0.48; the inverse factor gave 0.97).
+		float bgm = float.Parse(Regex.Match(HostRunner.Screen(second, 1), @"TITLE_BGM ([0-9.]+)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
+		Assert.InRange(bgm, 0.45f, 0.55f);
 	}
 
 	[Fact]

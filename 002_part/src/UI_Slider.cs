@@ -58,9 +58,9 @@ public class UI_Slider : MonoBehaviour
         {
             Vector2 resolution = UI_Manager.BASED_RESOLUTION;
             // Absolute mode jumps to the touched spot. The touch x, taken relative to the screen
-            // centre and scaled by Screen.width over the base width, becomes a fraction of the
+            // centre and scaled by the base width over Screen.width, becomes a fraction of the
             // gauge measured from its start.
-            float x = (touch.Position.x - Screen.width * 0.5f) * (Screen.width / resolution.x);
+            float x = (touch.Position.x - Screen.width * 0.5f) * (resolution.x / Screen.width);
             this.mSamplingValue = (x - (this.transform.position.x + this.Gauge.GetStart().x)) / this.Gauge.GetLength(1.0f);
             this.SetValue(this.mSamplingValue);
         }
@@ -112,10 +112,10 @@ public class UI_Slider : MonoBehaviour
             return;
         }
 
-        // The new value is the base plus the scaled x distance from the touch-down point divided
-        // by the full gauge length. For example, length 200, base 0.5 and a scaled distance of 50
-        // give 0.75.
-        float sampling_px = (touch.Position.x - this.mSamplingPoint.x) * (Screen.width / UI_Manager.BASED_RESOLUTION.x);
+        // The new value is the base plus the x distance from the touch-down point, scaled by the
+        // base width over Screen.width, divided by the full gauge length. For example, length 200,
+        // base 0.5 and a scaled distance of 50 give 0.75.
+        float sampling_px = (touch.Position.x - this.mSamplingPoint.x) * (UI_Manager.BASED_RESOLUTION.x / Screen.width);
         float sampling = sampling_px / this.Gauge.GetLength(1.0f);
 
         this.SetValue(Mathf.Clamp(this.mSamplingValue + sampling, 0.0f, 1.0f));
