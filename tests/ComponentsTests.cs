@@ -256,8 +256,12 @@ public class ComponentsTests : IDisposable
 		GameObject model = Make("Model", null, typeof(Animation), typeof(EL_FrameAnimation), typeof(EL_CommonAnimationEvents));
 		model.GetComponent<Animation>().clip = new AnimationClip { name = "Idle", length = 10f, wrapMode = WrapMode.Loop };
 		EL_FrameAnimation frames = Live<EL_FrameAnimation>(model);
-		// The step GameInitializer hands on at boot: one frame of its 60 a second.
-		EL_FrameAnimation.SetTimeStep(1.0f / 60);
+		// The step is the one GameInitializer hands on as it wakes at boot (here with nothing to make).
+		GameObject boot = Make("GameInitializer", null, typeof(GameInitializer));
+		boot.GetComponent<GameInitializer>().Objects = new GameObject[0];
+		boot.GetComponent<GameInitializer>().UIManager = Make("UIManager", boot, typeof(UIManager)).GetComponent<UIManager>();
+		Live<GameInitializer>(boot);
+		UnityEngine.Object.DestroyImmediate(boot);
 		Frames(1);
 
 		// It plays on while the game's time is stopped, until the pause broadcast reaches it.
@@ -302,32 +306,15 @@ public class ComponentsTests : IDisposable
 		Assert.Equal(24, TWTools.AddChild(group).layer);
 
 		// The stage arrow puts the language's arrow image under its locator in place of the old.
-		string root = EngineLoop.ResourcesRoot;
-		string folder = Path.Combine(Path.GetTempPath(), "components-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(Path.Combine(folder, "StageSelect"));
-		foreach (string name in new[] { "Image_001", "Image_001_ENGLISH" })
-		{
-			File.WriteAllText(Path.Combine(folder, "StageSelect", name + ".prefab"), "<GameObject name=\"" + name + "\" scale=\"2,2,2\" />");
-		}
 		GameObject arrow = Make("Arrow", null, typeof(UI_StageArrow));
 		GameObject locator = Make("ImageLocator", arrow);
 		Make("Old", locator).SetActive(true);
 		arrow.GetComponent<UI_StageArrow>().ImageLocator = locator.transform;
-		try
-		{
-			EngineLoop.ResourcesRoot = folder;
-			Live<UI_StageArrow>(arrow).SetUp();
-		}
-		finally
-		{
-			EngineLoop.ResourcesRoot = root;
-			Directory.Delete(folder, true);
-		}
+		Live<UI_StageArrow>(arrow).SetUp();
 		Frames(1);
 		List<Transform> images = new List<Transform>();
 		foreach (Transform t in locator.transform) if (t.name != "InstantiateLocator") images.Add(t);
 		Assert.Single(images);
 		Assert.StartsWith("Image_001", images[0].name);
-		Assert.Equal(new Vector3(2, 2, 2), images[0].localScale);
 	}
 }

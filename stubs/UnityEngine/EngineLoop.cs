@@ -13,7 +13,7 @@ namespace UnityEngine
 	public static class EngineLoop
 	{
 		// The folder Resources.Load reads from.
-		public static string ResourcesRoot { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
+		public static string ResourcesRoot { get; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 
 		internal static readonly List<GameObject> sObjects = new List<GameObject>();
 		static readonly List<Object> sDestroyQueue = new List<Object>();
