@@ -8,14 +8,25 @@ using Xunit;
 
 /// <summary>
 /// Runs the built host as its own process with a script, each run with its own PlayerPrefs folder
-/// unless one is given (to start again on the same save).
+/// unless one is given (to start again on the same save). The folders go when the tests are done.
 /// </summary>
 public static class HostRunner
 {
+	static readonly List<string> sPrefsDirs = new List<string>();
+
+	static HostRunner()
+	{
+		AppDomain.CurrentDomain.ProcessExit += (sender, e) =>
+		{
+			foreach (string dir in sPrefsDirs) Directory.Delete(dir, true);
+		};
+	}
+
 	public static string NewPrefsDir()
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "host-prefs-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
+		lock (sPrefsDirs) sPrefsDirs.Add(dir);
 		return dir;
 	}
 
@@ -98,7 +109,7 @@ public static class HostRunner
 public class HostTests
 {
 	[Fact]
-	public void FirstStartShowsTheTitleWithTheLanguageMenuOverIt()
+	public void FirstStartShowsTheTitleWithTheLanguageMenuOverItAndPlaysItsMusicAndTheWater()
 	{
 		string output = HostRunner.Run("wait 5\nshow\nquit\n");
 
@@ -109,5 +120,6 @@ public class HostTests
 		Assert.Contains("text ScoreText: ------", output);
 		Assert.Matches(@"menus: .*Menu_Title.*, Menu_Language", output);
 		Assert.Contains("button Start (disabled)", output);
+		Assert.Contains("bgm: TITLE_BGM\nsounds: TITLE_BGM 0.80, WATER_01 1.00\n", output);
 	}
 }

@@ -1,8 +1,6 @@
-// Game services, achievements, leaderboards, ads and review through the phone's stand-in: the jobs
-// through the host, then the readers of the phone's own-rank answers called directly.
+// Game services, achievements, leaderboards and ads through the phone's stand-in (the review is in
+// RunTests): the jobs through the host, then the readers of the phone's own-rank answers called directly.
 using System;
-using System.IO;
-using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -11,15 +9,6 @@ public class ServicesTests
 {
 	// First start: Japanese, no tutorial, on the title.
 	const string TITLE = "wait 3\ntap Japanese\ntap OK\nwait 2\ntap No\nwait 2\n";
-
-	// A first run on stage 1 (bonus taken, stage bought), the result left, back to the title.
-	static readonly Lazy<string[]> sRun = new Lazy<string[]>(() =>
-	{
-		string dir = HostRunner.NewPrefsDir();
-		string output = HostRunner.Run(TITLE + "tap Start\nwait 5\ntap TodayBox\nwait 4\ntap OK\nwait 2\ntap UnLock\nwait 1\ntap Yes\nwait 2\n"
-			+ "tap Start\nwait 40\ntap Stage\nwait 5\ntap Back\nwait 5\nshow\nquit\n", dir);
-		return new[] { output, dir };
-	});
 
 	[Fact]
 	public void GooglePlayButtonOpensGameCenterWhoseButtonsShowAchievementsAndLeaderboard()
@@ -51,27 +40,15 @@ public class ServicesTests
 	[Fact]
 	public void TheTitleShowsTheRankAndScoreReportedAfterARunPastTheFullScreenAd()
 	{
-		string output = sRun.Value[0];
+		// A first run on stage 1 (bonus taken, stage bought), the result left, back to the title.
+		string output = HostRunner.Run(TITLE + "tap Start\nwait 5\ntap TodayBox\nwait 4\ntap OK\nwait 2\ntap UnLock\nwait 1\ntap Yes\nwait 2\n"
+			+ "tap Start\nwait 40\ntap Stage\nwait 5\ntap Back\nwait 5\nshow\nquit\n");
 
 		Match report = Regex.Match(output, @"> tap Stage\n\[phone\] score (\d+) reported to leaderboard " + Game.SCORE_LEADERBOARD_ID);
 		Assert.True(report.Success && report.Groups[1].Value != "0");
 		Assert.Contains("[phone] full-screen ad shown and closed", output);
 		Assert.Contains("scene: TITLE\n", output.Split("> show")[1]);
 		Assert.Contains("text RankText: 1\ntext ScoreText: " + report.Groups[1].Value + "\n", output);
-	}
-
-	[Fact]
-	public void ReviewOpensFromTheResultOfStageThree()
-	{
-		string dir = HostRunner.NewPrefsDir();
-		string[] save = File.ReadAllLines(Path.Combine(sRun.Value[1], "PlayerPrefs.txt"));
-		File.WriteAllLines(Path.Combine(dir, "PlayerPrefs.txt"), save.Select(l =>
-			l.StartsWith("ST_003_Unlocked\t") ? "ST_003_Unlocked\ti\t1" : l.StartsWith("ST_CurrentID\t") ? "ST_CurrentID\ti\t3" : l));
-
-		string output = HostRunner.Run("wait 3\ntap Start\nwait 5\ntap Start\nwait 60\nshow\ntap Yes\nwait 1\nquit\n", dir);
-
-		Assert.Contains("text Message: " + HostRunner.GameString("ReviewMessage_001", "Japanese"), output);
-		Assert.Contains("[phone] opens the store's review page", output);
 	}
 
 	[Collection("InProcessEngine")]

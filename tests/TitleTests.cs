@@ -24,14 +24,6 @@ public class TitleTests
 	}
 
 	[Fact]
-	public void TitlePlaysItsMusicAndTheWater()
-	{
-		string output = HostRunner.Run("wait 5\nshow\nquit\n");
-
-		Assert.Contains("bgm: TITLE_BGM\nsounds: TITLE_BGM 0.80, WATER_01 1.00\n", output);
-	}
-
-	[Fact]
 	public void LanguageChosenFirstIsUsedByTheDialogsAndNotAskedAgain()
 	{
 		string prefs = HostRunner.NewPrefsDir();
@@ -66,12 +58,13 @@ public class TitleTests
 	}
 
 	[Fact]
-	public void StartLeadsToStageSelect()
+	public void StartLeadsToStageSelectWithNoTutorialAfterNo()
 	{
 		string output = HostRunner.Run(TITLE + "tap Start\nwait 3\nshow\nquit\n");
 
 		Assert.StartsWith("scene: STAGE_SELECT\n", HostRunner.Screen(output, 0));
 		Assert.Contains("bgm: StageSelect\n", HostRunner.Screen(output, 0));
+		Assert.DoesNotContain("Tutorial", output);
 	}
 
 	[Fact]

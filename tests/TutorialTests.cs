@@ -57,6 +57,11 @@ public class TutorialTests
 		Assert.Contains(Message("StageSelect1", 5), HostRunner.Screen(output, 4));
 		Assert.Contains("scene: MAIN\n", HostRunner.Screen(output, 5));
 		Assert.Contains(Message("Main", 0), HostRunner.Screen(output, 5));
+
+		// With stage 1 already unlocked, the two unlock messages are skipped: Start's comes next.
+		string unlocked = HostRunner.Run(TO_STAGES + Times(2, CLOSE) + "swipe 600 240 200 240 0.5\nwait 3\n" + CLOSE
+			+ "swipe 200 240 600 240 0.5\nwait 3\nshow\nquit\n", Saved(1));
+		Assert.Contains("text CurrentCoin: 0\n" + Message("StageSelect1", 5), HostRunner.Screen(unlocked, 0));
 	}
 
 	[Fact]
@@ -106,14 +111,4 @@ public class TutorialTests
 		Assert.DoesNotContain("Tutorial", second);
 		Assert.Contains("button Help\n", HostRunner.Screen(second, 0));
 		Assert.Contains("menus: Menu_StageSelect, Menu_DailyBonus\n", HostRunner.Screen(second, 1));
-	}
-
-	[Fact]
-	public void NoRunsNoPhase()
-	{
-		string output = HostRunner.Run("wait 3\ntap Japanese\ntap OK\nwait 2\ntap No\nwait 2\ntap Start\nwait 3\nshow\nquit\n");
-
-		Assert.Contains("scene: STAGE_SELECT\n", output);
-		Assert.DoesNotContain("Tutorial", output);
-	}
-}
+	}}
