@@ -111,4 +111,5 @@ public class TutorialTests
 		Assert.DoesNotContain("Tutorial", second);
 		Assert.Contains("button Help\n", HostRunner.Screen(second, 0));
 		Assert.Contains("menus: Menu_StageSelect, Menu_DailyBonus\n", HostRunner.Screen(second, 1));
-	}}
+	}
+}
