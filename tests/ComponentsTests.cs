@@ -317,4 +317,19 @@ public class ComponentsTests : IDisposable
 		Assert.Single(images);
 		Assert.StartsWith("Image_001", images[0].name);
 	}
+
+	[Fact]
+	public void ASoundStoppedWithoutAFadeStopsPlaying()
+	{
+		GameObject effect = Make("Effect", null, typeof(AudioSource), typeof(Sound));
+		AudioSource audio = effect.GetComponent<AudioSource>();
+		audio.clip = new AudioClip();
+		audio.loop = true;
+		Sound sound = Live<Sound>(effect);
+		sound.Play();
+		Frames(1);
+		sound.Stop();
+		Frames(1);
+		Assert.False(audio.isPlaying);
+	}
 }

@@ -83,5 +83,16 @@ public class ServicesTests
 
 			Assert.Equal(new object[] { true, 2L, 900L }, got);
 		}
+
+		[Fact]
+		public void AGoneActivityLeavesTheOwnRankRequestRefused()
+		{
+			EL_GameServices_Android backend = new GameObject("Backend").AddComponent<EL_GameServices_Android>();
+			backend.gameObject.SendMessage("OnDestroyActivity");
+			bool asked = backend.RequestOwnLeaderBoardState(Game.SCORE_LEADERBOARD_ID);
+			UnityEngine.Object.DestroyImmediate(backend.gameObject);
+
+			Assert.False(asked);
+		}
 	}
 }

@@ -120,7 +120,10 @@ public class EL_CustomMesh : MonoBehaviour
 		}
 
 		// メッシュ情報
-		mMesh = gameObject.AddComponent< EL_CustomPrimitiveMesh>();
+		if( mMesh == null )
+		{
+			mMesh = gameObject.AddComponent< EL_CustomPrimitiveMesh>();
+		}
 		mMesh.Initialize( _LineVertexCount , EL_CustomPrimitiveMesh.IndexMode.STRIP );
 	}
 }

@@ -200,6 +200,10 @@ public class EL_GameServices_Android : MonoBehaviour, IGameServices
 	} //}}}
 	public bool RequestOwnLeaderBoardState(string iLeaderBoardID, EL_GameServices.LeaderBoardTimeScope iTimeScope, EL_GameServices.LeaderBoardUserScope iUserScope) //{{{
 	{
+		if (!mIsInitialize) {
+			return false;
+		}
+
 		AndroidJNI.CallVoidMethod(mReference_Activity, mFunction_LoadOwnState, EL_JNIUtility.MakeParams(iLeaderBoardID, iTimeScope.ToString(), iUserScope.ToString()));
 		return true;
 	} //}}}
@@ -275,6 +279,9 @@ public class EL_GameServices_Android : MonoBehaviour, IGameServices
 		mIsInitialize
 			= false;
 
+		if (!IntPtr.Zero.Equals(mReference_Activity)) {
+			AndroidJNI.DeleteGlobalRef(mReference_Activity);
+		}
 		mReference_Activity
 			= IntPtr.Zero;
 

@@ -45,9 +45,13 @@ public class GARRILIX_Tween : MonoBehaviour
 	}
 	public void OnAction(string iActionID, object iParameter)
 	{
-		mIsTween = Execute(out mTweenSeconds, iActionID, iParameter);
-		// An unhandled ID clears the stored ID, so IsInAction returns false for every ID.
-		mActionID = mIsTween ? iActionID : null;
+		float seconds;
+		// An unhandled ID leaves the action in progress, its ID and its time as they are.
+		if (!Execute(out seconds, iActionID, iParameter)) { return; }
+
+		mIsTween = true;
+		mTweenSeconds = seconds;
+		mActionID = iActionID;
 	}
 	#endregion
 

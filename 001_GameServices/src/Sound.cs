@@ -145,11 +145,15 @@ public class Sound : MonoBehaviour
 		mIsStop = iIsStop;
 
 		// A zero duration applies the target at once and clears the ramp flag, so CalculateVolume
-		// never divides by a zero duration.
+		// never divides by a zero duration; a stop with no ramp stops playback here.
 		if (mVolumeToSeconds == 0.0f) {
 			mVolumeFrom = mVolumeTo;
 			mIsChangeVolume = false;
 			UpdateVolume();
+			if (mIsStop) {
+				mAudio.Stop();
+				mIsStop = false;
+			}
 		}
 	}
 

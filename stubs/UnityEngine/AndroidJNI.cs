@@ -58,6 +58,9 @@ namespace UnityEngine
 
 		public static IntPtr NewGlobalRef(IntPtr obj) { return obj; }
 
+		// A global reference is the handle itself, so there is nothing to free.
+		public static void DeleteGlobalRef(IntPtr obj) { }
+
 		public static IntPtr GetMethodID(IntPtr clazz, string name, string sig) { return Handle(name); }
 
 		public static IntPtr NewStringUTF(string bytes) { return Handle(bytes); }
