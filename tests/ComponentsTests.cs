@@ -19,6 +19,14 @@ public class ComponentsHostTests
 	}
 }
 
+/// <summary>A scene's singleton that counts its initializations.</summary>
+public class CountedSingleton : Singleton<CountedSingleton>
+{
+	public static int Initialized;
+
+	protected override void Initialize() { Initialized++; }
+}
+
 /// <summary>Receives what EL_FlickScroll sends, and the UI buttons' calls.</summary>
 public class ComponentsReceiver : MonoBehaviour
 {
@@ -292,8 +300,8 @@ public class ComponentsTests : IDisposable
 		parameter.Equal = Make("Equal", window);
 		Live<UI_ParameterWindow>(window).SetParam(3f, 5f);
 		Assert.Equal("5", parameter.Param.Text);
-		Assert.True(parameter.Down.activeSelf);
-		Assert.False(parameter.Up.activeSelf || parameter.Equal.activeSelf);
+		Assert.True(parameter.Up.activeSelf);
+		Assert.False(parameter.Down.activeSelf || parameter.Equal.activeSelf);
 
 		// TWTools: activating wakes the children when none is active; a new child takes the layer.
 		GameObject group = Make("Group", null);
@@ -331,5 +339,18 @@ public class ComponentsTests : IDisposable
 		sound.Stop();
 		Frames(1);
 		Assert.False(audio.isPlaying);
+	}
+
+	[Fact]
+	public void ASingletonMadeAgainAfterItsSceneInitializesAgain()
+	{
+		int before = CountedSingleton.Initialized;
+		GameObject first = Make("First", null, typeof(CountedSingleton));
+		Live<CountedSingleton>(first);
+		UnityEngine.Object.Destroy(first);
+		Frames(1);
+		CountedSingleton again = Live<CountedSingleton>(Make("Again", null, typeof(CountedSingleton)));
+		Assert.Equal(before + 2, CountedSingleton.Initialized);
+		Assert.Same(again, CountedSingleton.GetInstance());
 	}
 }

@@ -30,7 +30,7 @@ public static class HostRunner
 		return dir;
 	}
 
-	public static string Run(string script, string prefsDir = null)
+	public static string Run(string script, string prefsDir = null, string locale = null)
 	{
 		string scriptFile = Path.GetTempFileName();
 		File.WriteAllText(scriptFile, script);
@@ -43,6 +43,7 @@ public static class HostRunner
 		info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
 		info.ArgumentList.Add(scriptFile);
 		info.Environment["PLAYERPREFS_DIR"] = prefsDir ?? NewPrefsDir();
+		if (locale != null) info.Environment["LC_ALL"] = locale;
 		using (Process process = Process.Start(info))
 		{
 			var error = process.StandardError.ReadToEndAsync();

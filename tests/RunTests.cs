@@ -11,7 +11,7 @@ public class RunTests
 {
 	const string START = "wait 3\ntap Start\nwait 5\ntap Start\n";
 	// Down the face, up to the lip, a turn in the air landing down the face, then along it.
-	const string STEER = "wait 5\nhold TurnRight 0.1\nwait 0.2\nhold TurnLeft 0.4\nwait 0.5\nhold TurnRight 0.5\nshow\nhold TurnLeft 0.15\n";
+	const string STEER = "wait 5\nhold TurnRight 0.1\nwait 0.2\nhold TurnLeft 0.4\nwait 0.5\nhold TurnRight 0.5\nwait 0.5\nshow\nhold TurnLeft 0.15\n";
 
 	static string Play(string script, out string dir, int stage = 1, params string[] keys)
 	{
@@ -63,7 +63,8 @@ public class RunTests
 		string[] steered = Shows(Play(START + STEER + "wait 40\nshow\nquit\n", out dir));
 
 		Assert.Matches(@"text AirTrickScore: [1-9]", steered[0]);
-		Assert.Matches(@"text JumpHeightScore: 0\.[1-9]", steered[0]);
+		// Gravity once a frame: the lip throws the board about 0.9 up.
+		Assert.InRange(Value(steered[0], "JumpHeightScore"), 0.8f, 1.0f);
 		Assert.Contains("TRICK_SUCCESS", steered[0]);
 		Assert.Equal(0f, Value(still[0], "TurnAngle"));
 		Assert.True(Value(steered[1], "TurnAngle") > 0f && Value(steered[1], "JumpHeight") > 0f);
@@ -159,7 +160,8 @@ public class RunTests
 }
 
 // The surfer's waits rest on the wear's motion clips (MotionController treats every clip that is not
-// Once as playing forever): paddling runs past 2 s, the take-off ends.
+// Once as playing forever): paddling runs past 2 s, the take-off ends. A requested fall outlasts an
+// obstacle hit after it.
 [Collection("InProcessEngine")]
 public class RunRuleTests
 {
@@ -183,5 +185,18 @@ public class RunRuleTests
 		UnityEngine.Object.Destroy(wear);
 		UnityEngine.Object.Destroy(motion.gameObject);
 		EngineLoop.Step();
+	}
+
+	[Fact]
+	public void APlayerWhoseFallIsRequestedDoesNotStumble()
+	{
+		GameObject surfer = new GameObject("Surfer");
+		PlayerController player = surfer.AddComponent<PlayerController>();
+		player.ChangeState(PlayerState.FAILED_RIDE);
+		bool stumbled = player.ChangeState(PlayerState.STUMBLE);
+		UnityEngine.Object.DestroyImmediate(surfer);
+
+		Assert.False(stumbled);
+		Assert.True(player.IsFailedRequest());
 	}
 }

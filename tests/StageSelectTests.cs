@@ -44,6 +44,17 @@ public class StageSelectTests
 	}
 
 	[Fact]
+	public void TheSaveLoadsOnAPhoneSetToAnotherRegion()
+	{
+		string dir = HostRunner.NewPrefsDir();
+		File.WriteAllLines(Path.Combine(dir, "PlayerPrefs.txt"), HostRunner.FirstStartSave.Value);
+		string output = HostRunner.Run(TO_STAGE_SELECT + "show\nquit\n", dir, "de_DE.UTF-8");
+
+		Assert.DoesNotContain("Exception", output);
+		Assert.Contains("text CurrentCoin: 150", output);
+	}
+
+	[Fact]
 	public void UnlockAStageWithCoinsAndKeepIt()
 	{
 		string dir;

@@ -330,11 +330,6 @@ public class BoardController: WaveRider
         {
             this.mSpeed = Mathf.Clamp(this.mVelocity.magnitude, this.mSpeedMin, this.mSpeedMax);
         }
-        else //not ride 
-        {
-            //gravity
-            this.mVelocity += Physics.gravity * nDeltaTime;
-        }
 
 
         if (this.IsRide())

@@ -130,8 +130,8 @@ public class CameraController : MonoBehaviour
 		{
 			return;
 		}
-		Vector3 center = mArea.transform.position;
-		Vector3 size = mArea.size * 0.5f;
+		Vector3 center = mArea.transform.TransformPoint(mArea.center);
+		Vector3 size = Vector3.Scale(mArea.size, mArea.transform.lossyScale) * 0.5f;
 		mAreaMin = center - size;
 		mAreaMax = center + size;
 	}
@@ -225,7 +225,7 @@ public class CameraController : MonoBehaviour
 		// 位置はずらして rotation はそのままにしておく。
 		if (MainCamera != null)
 		{
-			if (mQuakeOffset != Vector3.zero)
+			if (mQuakeOffset != MainCamera.localPosition)
 			{
 				MainCamera.localPosition = mQuakeOffset;
 			}
@@ -309,7 +309,7 @@ public class CameraController : MonoBehaviour
 			}
 
 			// adjust amplitude with remaining seconds of self.
-			mOffset *= (mRemainingSeconds / mSeconds);
+			mOffset *= (mSeconds > 0.0f)? (mRemainingSeconds / mSeconds): 0.0f;
 
 			// update remaining seconds.
 			mRemainingSeconds = Mathf.Max(mRemainingSeconds - delta, 0.0f);

@@ -99,7 +99,7 @@ public class GameData : EL_Singleton<GameData>
         string tDateTimeString = GetString(PREFIX_DAILY_BONUS, KEY_LAST_DATE, null);
         if(tDateTimeString != null && tDateTimeString != string.Empty)
         {
-            tDailyBonuses.SetLastBonusDate(System.DateTime.Parse(tDateTimeString));
+            tDailyBonuses.SetLastBonusDate(System.DateTime.Parse(tDateTimeString, System.Globalization.CultureInfo.InvariantCulture));
         }
 
         //ステージ.
@@ -233,7 +233,7 @@ public class GameData : EL_Singleton<GameData>
         
         //デイリーボーナス.
         DailyBonuses tDailyBonuses = Singleton<DailyBonuses>.GetInstance();
-        SetString(PREFIX_DAILY_BONUS, KEY_LAST_DATE, tDailyBonuses.GetLastBonusDate().ToString());
+        SetString(PREFIX_DAILY_BONUS, KEY_LAST_DATE, tDailyBonuses.GetLastBonusDate().ToString(System.Globalization.CultureInfo.InvariantCulture));
         SetInt(PREFIX_DAILY_BONUS, KEY_COUNT, tDailyBonuses.GetPayableBonusCount());
         SetInt(PREFIX_DAILY_BONUS, KEY_INDEX, tDailyBonuses.GetPayableBonusIndex());
         

@@ -60,6 +60,7 @@ public class GameInitializer : MonoBehaviour
             tGameObject.name = tObject.name;
         }
 
+        EL_GameServices.ReceiveOwnReaderBoardEvent -= Game.ReceiveOwnLeaderBoardStateChanged;
         EL_GameServices.ReceiveOwnReaderBoardEvent += Game.ReceiveOwnLeaderBoardStateChanged;
 	}
     /// <summary>

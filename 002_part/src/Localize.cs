@@ -66,7 +66,7 @@ public class Localize
 
         public static implicit operator string(String iValue)
         {
-            return iValue.Get();
+            return (iValue != null) ? iValue.Get() : null;
         }
         
         #endregion

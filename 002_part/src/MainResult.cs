@@ -184,8 +184,9 @@ public class MainResult
 		
 		// 合計コインを計算
 		mBonusCoin = mTrickCoin;
-		mBonusCoin = Mathf.Min(mBonusCoin + (int)(mJumpHeight * 10.0f * aStage.BonusRate), 999999999);
-		mBonusCoin = Mathf.Min(mBonusCoin + (int)(mTurnAngle * 1.0f * aStage.BonusRate), 999999999);
+		float aBonusRate = (aStage != null) ? aStage.BonusRate : 0.0f;
+		mBonusCoin = Mathf.Min(mBonusCoin + (int)(mJumpHeight * 10.0f * aBonusRate), 999999999);
+		mBonusCoin = Mathf.Min(mBonusCoin + (int)(mTurnAngle * 1.0f * aBonusRate), 999999999);
 		mTotalCoin = Mathf.Min(mFloatCoin + mBonusCoin, 999999999);
 	}
 }

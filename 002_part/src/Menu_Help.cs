@@ -38,7 +38,7 @@ public class Menu_Help : GARRILIX_Menu
 
         if( iButton.IsParameter<Help>() )
         {
-           if( mCurrentHelp == null )
+           if( mCurrentHelp != iButton.GetParameter<Help>() )
            {
              mCurrentHelp = iButton.GetParameter<Help>();
              MakePages();

@@ -221,6 +221,7 @@ public class Menu_Stageselect : GARRILIX_Menu
 
 		int aPage = 0;
 		StageList.ClearItems(true);
+		mStages.Clear();
 		Stage	aCurrentStage	= null;
 
 		foreach(Stage aStage in Singleton<Stages>.GetInstance().GetStages())

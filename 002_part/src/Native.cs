@@ -103,6 +103,10 @@ public class Native : EL_Singleton<Native>
 		/* Get reference of MainActivity */
 		System.IntPtr myField = AndroidJNI.GetStaticFieldID(myClass, "sInstance", EL_JNISignature.Class(myPackageName));
 		System.IntPtr myInstance = AndroidJNI.GetStaticObjectField(myClass, myField);
+		if(System.IntPtr.Zero.Equals(sReference_Activity) == false)
+		{
+			AndroidJNI.DeleteGlobalRef(sReference_Activity);
+		}
 		sReference_Activity = AndroidJNI.NewGlobalRef(myInstance);
 
 		/* Get functions */

@@ -199,6 +199,10 @@ public class PlayerController : MonoBehaviour
 				return false;
 			}
 		}
+		if ( iState == PlayerState.STUMBLE && IsFailedRequest() )
+		{
+			return false;
+		}
 		
 		mRequestState = iState;
 		return true;

@@ -8,7 +8,7 @@ using UnityEngine;
 [ExecuteInEditMode()]
 public class ShaderQuality : MonoBehaviour
 {
-	private int mCurrent = 600;
+	private int mCurrent = 0;
 	
 	void Update()
 	{

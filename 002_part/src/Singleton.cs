@@ -57,6 +57,8 @@ public abstract class Singleton<T_TYPE>
 	{
 		if (Singleton<T_TYPE>.sInstance == (this as T_TYPE)) {
 			Singleton<T_TYPE>.sInstance = null;
+			// 次に起動するインスタンスも初期化する
+			Singleton<T_TYPE>.sIsInitialize = false;
 		}
 	}
 }

@@ -9,8 +9,8 @@ public class UI_ParameterWindow : MonoBehaviour {
 	public void SetParam (float CurrentRate, float TargetRate)
 	{
 		this.Param.Text = ((int)TargetRate).ToString();
-		this.Up.SetActive(CurrentRate > TargetRate);
-		this.Down.SetActive(CurrentRate < TargetRate);
+		this.Up.SetActive(CurrentRate < TargetRate);
+		this.Down.SetActive(CurrentRate > TargetRate);
 		this.Equal.SetActive(CurrentRate == TargetRate);
 	}
 }

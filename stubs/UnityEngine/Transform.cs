@@ -84,13 +84,13 @@ namespace UnityEngine
 
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
-		// Engine-internal (physics, camera): scale in the world, and points to and from local space.
-		internal Vector3 lossyScale
+		// Scale in the world, and points to and from local space (physics, camera).
+		public Vector3 lossyScale
 		{
 			get { return (object)mParent == null ? mLocalScale : Vector3.Scale(mParent.lossyScale, mLocalScale); }
 		}
 
-		internal Vector3 TransformPoint(Vector3 point)
+		public Vector3 TransformPoint(Vector3 point)
 		{
 			Vector3 p = mLocalPosition + mLocalRotation * Vector3.Scale(mLocalScale, point);
 			return (object)mParent == null ? p : mParent.TransformPoint(p);
