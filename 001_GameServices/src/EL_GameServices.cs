@@ -65,8 +65,7 @@ public class EL_GameServices : EL_Singleton< EL_GameServices >
 	{
 		if ( IsLogin() == true )
 		{
-			GameServices.IUser user = mGameServices.GetMyself();
-			return user;
+			return mGameServices.GetMyself();
 		}
 		else
 		{

@@ -232,8 +232,7 @@ public class EL_GameServices_Android : MonoBehaviour, IGameServices
 	{
 		Terminate();
 
-		string activityClassName = ACTIVITY_CLASS_NAME;
-		string activityFullName = EL_JNIUtility.CombinePackage(ACTIVITY_PACKAGE, activityClassName);
+		string activityFullName = EL_JNIUtility.CombinePackage(ACTIVITY_PACKAGE, ACTIVITY_CLASS_NAME);
 		IntPtr Class_Activity = EL_JNIUtility.GetClass(activityFullName);
 
 		if (IntPtr.Zero.Equals(Class_Activity)) {

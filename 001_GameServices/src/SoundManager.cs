@@ -284,8 +284,7 @@ public class SoundManager : EL_Singleton<SoundManager>
 	// リソース読み込み.
 	private static T_TYPE GetResource<T_TYPE>(string iResourcePath) where T_TYPE : Component
 	{
-		var lResource = (T_TYPE)Resources.Load(iResourcePath, typeof(T_TYPE));
-		return lResource;
+		return (T_TYPE)Resources.Load(iResourcePath, typeof(T_TYPE));
 	}
 
 	// リソースパス取得.
