@@ -109,13 +109,13 @@ public class GARRILIX_Button : GARRILIX_ButtonAction {
 						}
 					}
 					if (this.IsRepeat) {
-						EL_InputManager iManager = EL_Singleton<EL_InputManager>.GetInstance();
-						EL_InputManager.Touch iTouch;
-						if (iManager.GetTouch(out iTouch)) {
+						EL_InputManager manager = EL_Singleton<EL_InputManager>.GetInstance();
+						EL_InputManager.Touch touch;
+						if (manager.GetTouch(out touch)) {
 							if (this.mIsRepeat && !this.mIsRepeatStart) {
 								if (base.GetState() == GARRILIX_UIState.HOLD) {
-									float iSeconds = (float)(DateTime.Now - this.mPress).TotalSeconds;
-									if (this.IsRepeat && iSeconds >= this.RepeatStartSeconds) {
+									float seconds = (float)(DateTime.Now - this.mPress).TotalSeconds;
+									if (this.IsRepeat && seconds >= this.RepeatStartSeconds) {
 										this.mButton.repeat = true;
 										this.mIsRepeatStart = true;
 									}

@@ -53,8 +53,8 @@ public class GARRILIX_ButtonAction : GARRILIX_UIBase {
 			base.Awake();
 			this.mController = null;
 			this.mParameter = null;
-			GARRILIX_UIState[] iStates = (GARRILIX_UIState[])System.Enum.GetValues(typeof(GARRILIX_UIState));
-			foreach (GARRILIX_UIState state in iStates) {
+			GARRILIX_UIState[] states = (GARRILIX_UIState[])System.Enum.GetValues(typeof(GARRILIX_UIState));
+			foreach (GARRILIX_UIState state in states) {
 				base.SetState(state, new GARRILIX_ButtonState_Dummy());
 			}
 			if (this.SetUpOnAwake) {
@@ -64,8 +64,8 @@ public class GARRILIX_ButtonAction : GARRILIX_UIBase {
 
 		protected virtual bool OnPressed() {
 			if (this.mController != null) {
-				GARRILIX_UIState iState = base.GetState();
-				if (iState == GARRILIX_UIState.USUALLY || iState == GARRILIX_UIState.HOLD) {
+				GARRILIX_UIState state = base.GetState();
+				if (state == GARRILIX_UIState.USUALLY || state == GARRILIX_UIState.HOLD) {
 					if (this.mController.OnButtonPressed(this)) {
 						base.ChangeState(GARRILIX_UIState.DECISION);
 						SoundManager.Play(this.PressedSound);

@@ -9,10 +9,10 @@ public class GARRILIX_ButtonGroupButton : GARRILIX_Button, GARRILIX_IController 
 		}
 
 		public bool OnButtonPressed(GARRILIX_ButtonAction iButton) {
-			GARRILIX_ButtonAction iCaller = this.mCaller;
+			GARRILIX_ButtonAction previousCaller = this.mCaller;
 			this.mCaller = iButton;
 			bool result = this.OnPressed();
-			this.mCaller = iCaller;
+			this.mCaller = previousCaller;
 			return result;
 		}
 

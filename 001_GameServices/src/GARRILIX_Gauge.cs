@@ -76,8 +76,8 @@ public class GARRILIX_Gauge : MonoBehaviour {
 
 		public Vector3 GetOrigin(float iValue) {
 			float maxLength = this.GetLength(1.0f);
-			float iLength = this.GetLength(iValue);
-			float offset = (maxLength - iLength) * 0.5f;
+			float length = this.GetLength(iValue);
+			float offset = (maxLength - length) * 0.5f;
 			Vector3 origin = this.mPosition;
 			switch (this.Direction) {
 				case GaugeDirection.LEFT: {

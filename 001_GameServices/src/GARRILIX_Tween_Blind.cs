@@ -113,9 +113,9 @@ public class GARRILIX_Tween_Blind : GARRILIX_Tween
 		{
 			// Sets each renderer's material alpha to zero so the first fade starts from fully
 			// transparent.
-			Color __color = r.material.color;
-			__color.a = 0f;
-			r.material.color = __color;
+			Color color = r.material.color;
+			color.a = 0f;
+			r.material.color = color;
 		}
 		
 		SetRenderersEnabled(false);

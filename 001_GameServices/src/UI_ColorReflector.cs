@@ -10,15 +10,15 @@ public class UI_ColorReflector : MonoBehaviour
     {
         if (mRenderer == null)
             mRenderer = GetComponent<Renderer>();
-        Material iMaterial = IsShared ? mRenderer.sharedMaterial : mRenderer.material;
-        iMaterial.color = iColor;
+        Material material = IsShared ? mRenderer.sharedMaterial : mRenderer.material;
+        material.color = iColor;
     }
     public Color GetColor()
     {
         if (mRenderer == null)
             mRenderer = GetComponent<Renderer>();
-        Material iMaterial = IsShared ? mRenderer.sharedMaterial : mRenderer.material;
-        return iMaterial.color;
+        Material material = IsShared ? mRenderer.sharedMaterial : mRenderer.material;
+        return material.color;
     }
 
     void Awake()
