@@ -245,7 +245,7 @@ public class BoardController: WaveRider
         }
 
         this.mAngle += this.mTurnSpeed * nDeltaTime;
-        if (this.mAngle < 0.0f)
+        if (this.mAngle < ANGLE_MIN)
         {
             this.mAngle += ANGLE_MAX;
         }

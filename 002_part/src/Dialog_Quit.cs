@@ -4,7 +4,7 @@ public class Dialog_Quit : UI_Dialog
 {
 	public override void Terminate()
 	{
-		if (GetResult() == 2)
+		if (GetResult() == UI_Manager.DIALOG_YES)
 		{
 			Application.Quit();
 		}

@@ -45,7 +45,7 @@ public class MainResult
 	
 	public void SetScore(int iScore)
 	{
-		mScore = Mathf.Clamp(iScore, 0, 999999999);
+		mScore = Mathf.Clamp(iScore, 0, Player.SCORE_MAX);
 	}
 	
 	public void AddScore(int iScore)
@@ -90,7 +90,7 @@ public class MainResult
 
 	public void SetFloatCoin(int iCoin)
 	{
-		mFloatCoin = Mathf.Clamp(iCoin, 0, 999999999);
+		mFloatCoin = Mathf.Clamp(iCoin, 0, Player.COIN_MAX);
 	}
 	
 	public int GetFloatCoin()
@@ -105,7 +105,7 @@ public class MainResult
 
 	public void SetTrickCoin(int iCoin)
 	{
-		mTrickCoin = Mathf.Clamp(iCoin, 0, 999999999);
+		mTrickCoin = Mathf.Clamp(iCoin, 0, Player.COIN_MAX);
 	}
 	
 	public int GetTrickCoin()
@@ -175,8 +175,8 @@ public class MainResult
 	{
 		// 合計スコアを計算
 		mTotalScore = mScore;
-		mTotalScore = Mathf.Min(mTotalScore + (int)(mDistance * 1.0f), 999999999);
-		mTotalScore = Mathf.Min(mTotalScore + (int)(mJumpHeight * 100.0f), 999999999);
+		mTotalScore = Mathf.Min(mTotalScore + (int)(mDistance * 1.0f), Player.SCORE_MAX);
+		mTotalScore = Mathf.Min(mTotalScore + (int)(mJumpHeight * 100.0f), Player.SCORE_MAX);
 		
 		// ハイスコア判定
 		Stage aStage = Stages.GetInstance().GetCurrentStage();
@@ -185,8 +185,8 @@ public class MainResult
 		// 合計コインを計算
 		mBonusCoin = mTrickCoin;
 		float aBonusRate = (aStage != null) ? aStage.BonusRate : 0.0f;
-		mBonusCoin = Mathf.Min(mBonusCoin + (int)(mJumpHeight * 10.0f * aBonusRate), 999999999);
-		mBonusCoin = Mathf.Min(mBonusCoin + (int)(mTurnAngle * 1.0f * aBonusRate), 999999999);
-		mTotalCoin = Mathf.Min(mFloatCoin + mBonusCoin, 999999999);
+		mBonusCoin = Mathf.Min(mBonusCoin + (int)(mJumpHeight * 10.0f * aBonusRate), Player.COIN_MAX);
+		mBonusCoin = Mathf.Min(mBonusCoin + (int)(mTurnAngle * 1.0f * aBonusRate), Player.COIN_MAX);
+		mTotalCoin = Mathf.Min(mFloatCoin + mBonusCoin, Player.COIN_MAX);
 	}
 }

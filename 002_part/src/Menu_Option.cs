@@ -91,14 +91,14 @@ public class Menu_Option : GARRILIX_Menu {
           // Cycles through two languages. Previous adds 1 and takes mod 2 (n - 1 = 1), so 0
           // becomes 1 and 1 becomes 0. With two languages, both buttons simply toggle.
           int aLanguage = (int)Localize.GetLanguage();
-          int aNumber   = 2;
+          int aNumber   = (int)Localize.Language.MAX;
           aLanguage = (aLanguage + (aNumber - 1)) % aNumber;
           Localize.SetLanguage((Localize.Language)aLanguage);
           UpdateStatus();
         }
         else if (aButton.name == "Next") {
           int aLanguage = (int)Localize.GetLanguage();
-          int aNumber   = 2;
+          int aNumber   = (int)Localize.Language.MAX;
           aLanguage = (aLanguage + 1) % aNumber;
           Localize.SetLanguage((Localize.Language)aLanguage);
           UpdateStatus();

@@ -330,7 +330,7 @@ public class Menu_Result : GARRILIX_Menu
 		{
 			if(mIsReviewRequest == true)
 			{
-				if(iDialog.GetResult() == 2)
+				if(iDialog.GetResult() == UI_Manager.DIALOG_YES)
 				{
 					Native.OpenReviews();
 				}

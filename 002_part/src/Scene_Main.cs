@@ -76,11 +76,11 @@ public class Scene_Main : Scene
 	/// <param name="iParameter">パラメータ</param>
 	public override int Interrupt(int iParameter)
 	{
-		if (iParameter == 5)
+		if (iParameter == Scene.INTERRUPT_FADE_IN_START)
 		{
 			EL_Singleton<MainManager> . GetInstance () . Begin ();
 		}
-		else if (iParameter == 2)
+		else if (iParameter == Scene.INTERRUPT_FADE_OUT_FINISH)
 		{
 			SoundManager.Stop (2f);
 			MainManager.Resume ();

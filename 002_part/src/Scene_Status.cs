@@ -132,7 +132,7 @@ public class Scene_Status : Scene
 	/// <param name="iParameter">パラメータ</param>
 	public override int Interrupt(int iParameter)
 	{
-		if (iParameter == 5)
+		if (iParameter == Scene.INTERRUPT_FADE_IN_START)
 		{
 			TutorialManager . BootTutorial ();	// 自動でチュートリアルが終わっているかを判別する。
 
@@ -142,7 +142,7 @@ public class Scene_Status : Scene
 				SoundManager . Play (BGM . ITEM_SELECT_BGM);
 			}
 		}
-		else if (iParameter == 2)
+		else if (iParameter == Scene.INTERRUPT_FADE_OUT_FINISH)
 		{
 			SoundManager . Stop (1.0f);
 		}

@@ -85,7 +85,7 @@ public class Scene_Title : Scene
 	/// <param name="iParameter">パラメータ</param>
 	public override int Interrupt(int iParameter)
 	{
-		if (iParameter == 5)
+		if (iParameter == Scene.INTERRUPT_FADE_IN_START)
 		{
 			// BGMの再生
 			if (SceneManager . GetPreviousScene () != Game . Scene . CREDITS)
@@ -100,7 +100,7 @@ public class Scene_Title : Scene
 		}
 
 		// 言語選択
-		else if (iParameter == 6)
+		else if (iParameter == Scene.INTERRUPT_FADE_IN_FINISH)
 		{
 			// The language menu opens only while IsLanguageQuestion() is false.
 			if (Game . IsLanguageQuestion () == false)
@@ -113,7 +113,7 @@ public class Scene_Title : Scene
 		}
 
 		// シーンが離れる場合
-		else if (iParameter == 2)
+		else if (iParameter == Scene.INTERRUPT_FADE_OUT_FINISH)
 		{
 			// クレジットに飛ぶ場合以外
 			if (SceneManager . GetRequestScene () != Game . Scene . CREDITS)

@@ -92,7 +92,7 @@ public class Stage : EL_IDMapValue<int>
 	/// <param name="iScore"></param>
 	public void SetHighScore (int iScore)
 	{
-		mHighScore = Mathf.Clamp (iScore, 0, 999999999);
+		mHighScore = Mathf.Clamp (iScore, 0, Player.SCORE_MAX);
 	}
 	/// <summary>
 	/// ハイスコアを取得

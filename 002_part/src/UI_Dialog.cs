@@ -9,7 +9,7 @@ public class UI_Dialog : GARRILIX_Dialog {
 	public override void Boot (GameObject iResumeObject)
 	{
 		Vector3 tPosition = this.mMessagePosition;
-		if ((int)Localize.GetLanguage() != 0)
+		if (Localize.GetLanguage() != Localize.Language.JAPANESE)
 		{
 			tPosition += this.EnglishOffset;
 		}
