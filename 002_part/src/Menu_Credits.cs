@@ -44,7 +44,7 @@ public class Menu_Credits : GARRILIX_Menu
 			if (aGameString != null)
 			{
 				Texts[i].Hide(false);
-				Texts[i].Text = (string)(Localize.String)aGameString;
+				Texts[i].Text = (string)aGameString;
 			}
 			else
 			{

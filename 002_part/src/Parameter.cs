@@ -19,7 +19,7 @@ public class Parameter<T_TYPE> where T_TYPE : struct
 	{
 		mBase = 0.0f;
 		mRate = 1.0f;
-		mValue = (float)mBase;
+		mValue = mBase;
 	}
 
 	/*----------------------------------------------------------------------------------------------*/

@@ -12,7 +12,7 @@ public class UI_DailyBonus : GARRILIX_ButtonGroup {
 	
 	public DailyBonus GetDailyBonus ()
 	{
-		return (DailyBonus)base.GetParameter<DailyBonus>();
+		return base.GetParameter<DailyBonus>();
 	}
 	
 	public void SetDailyBonus (DailyBonus iBonus)

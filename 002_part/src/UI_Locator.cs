@@ -21,7 +21,7 @@ public class UI_Locator : MonoBehaviour {
 	{
 		return (this.mUI != null)
 			? this.mUI.GetComponent<T_TYPE>()
-			: (T_TYPE)null;
+			: null;
 	}
 	
 	private void Awake ()

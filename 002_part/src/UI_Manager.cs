@@ -86,7 +86,7 @@ public class UI_Manager : EL_Singleton<UI_Manager>
 		// A negative ID picks the text-only prefab; any other ID loads the one with an _Image
 		// suffix, by default Dialog_Tutorial_Image.
 		string name			= (iID<0)?  EL_Singleton<UI_Manager>.GetInstance().TutorialDialogName	:  EL_Singleton<UI_Manager>.GetInstance().TutorialDialogName + "_Image";
-		Dialog_Tutorial	menu	= (Dialog_Tutorial)GetMenu<Dialog_Tutorial>( name, true );
+		Dialog_Tutorial	menu	= GetMenu<Dialog_Tutorial>( name, true );
 		if( menu == null ) return false;
 		if( menu.IsBoot() ) return false;
 
@@ -310,7 +310,7 @@ public class UI_Manager : EL_Singleton<UI_Manager>
 		{
 			// A missing prefab logs an error and leaves the entry null, so the next request tries
 			// again. The as-cast below gives null when the stored menu is another type.
-			menu				= (GARRILIX_Menu)CreateUI<T_TYPE>( iName );
+			menu				= CreateUI<T_TYPE>( iName );
 			sMenuMap[iName]	= menu;
 		}
 		return menu as T_TYPE;

@@ -41,7 +41,7 @@ public class UI_Resource : UI_Color
 		}
 
 		mLinker.Object = zObject;
-		mResource      = ( (Component)mLinker.Create() ).gameObject;
+		mResource      = mLinker.Create().gameObject;
 		mLinker.Object = null;
 
 		GARRILIX_Button zButton = mResource.GetComponent<GARRILIX_Button>();

@@ -110,7 +110,7 @@ public class UI_Scroll : MonoBehaviour
 
     protected void UpdateScroll()
     {
-        EL_InputManager inputManager = EL_Singleton<EL_InputManager>.GetInstance() as EL_InputManager;
+        EL_InputManager inputManager = EL_Singleton<EL_InputManager>.GetInstance();
         EL_InputManager.Touch touch = new EL_InputManager.Touch();
         if (this.mEnabled && inputManager.GetTouch(out touch))
         {

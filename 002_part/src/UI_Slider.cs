@@ -47,7 +47,7 @@ public class UI_Slider : MonoBehaviour
             return;
         }
 
-        EL_InputManager inputManager = EL_Singleton<EL_InputManager>.GetInstance() as EL_InputManager;
+        EL_InputManager inputManager = EL_Singleton<EL_InputManager>.GetInstance();
         EL_InputManager.Touch touch = new EL_InputManager.Touch();
         if (!inputManager.GetTouch(out touch))
         {
@@ -99,7 +99,7 @@ public class UI_Slider : MonoBehaviour
 
     private void Update()
     {
-        EL_InputManager inputManager = EL_Singleton<EL_InputManager>.GetInstance() as EL_InputManager;
+        EL_InputManager inputManager = EL_Singleton<EL_InputManager>.GetInstance();
         EL_InputManager.Touch touch = new EL_InputManager.Touch();
         if (!inputManager.GetTouch(out touch))
         {
