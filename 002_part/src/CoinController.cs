@@ -54,8 +54,7 @@ public class CoinController : MonoBehaviour
 			p.y += 16;
 			sCoinGet.position = p;
 		}
-		var each = sCoinGet.GetComponentInChildren<UI_String>();
-		each.SetString(CoinCount.ToString());
+		sCoinGet.GetComponentInChildren<UI_String>().SetString(CoinCount.ToString());
 
 		mIsGet = true;
 	}

@@ -402,9 +402,7 @@ public static class GameDebug
     public static bool BootDebugMenu(GameObject iResumeObject)
     {
         //メニュー.
-        bool tIsBoot = UI_Manager.BootMenu(iResumeObject, DEBUG_MENU_NAME);
-
-        return tIsBoot;
+        return UI_Manager.BootMenu(iResumeObject, DEBUG_MENU_NAME);
     }
     /// <summary>
     /// デバッグメニュー消去.

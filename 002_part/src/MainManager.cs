@@ -444,8 +444,7 @@ public class MainManager : EL_Singleton<MainManager>
 	
 	private Transform PrepareResource(string iResourcePath)
 	{
-		Transform aResource = Resources.Load(iResourcePath, typeof(Transform)) as Transform;
-		return aResource;
+		return Resources.Load(iResourcePath, typeof(Transform)) as Transform;
 	}
 	
 	private T_TYPE PrepareInstance<T_TYPE>(Transform iResource) where T_TYPE : Component

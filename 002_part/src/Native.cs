@@ -42,9 +42,7 @@ public class Native : EL_Singleton<Native>
 	/*----------------------------------------------------------------------------------------------*/
 	public static string GetApplicationURL()
 	{
-		string myResult = null;
-		myResult = AndroidJNI.CallStringMethod(sReference_Activity, sFunction_GetApplicationURL, NO_PARAMS);
-		return(myResult);
+		return(AndroidJNI.CallStringMethod(sReference_Activity, sFunction_GetApplicationURL, NO_PARAMS));
 	}
 
 	/*----------------------------------------------------------------------------------------------*/
