@@ -66,45 +66,45 @@ public class Achievements: XMLImportSingleton<Achievements>
 		nUnlockNum += nUnlockedWearNum;
 		nUnlockNum += nUnlockedCollarNum;
 		
-		foreach (Achievement n in sAchievements)
+		foreach (Achievement nAchievement in sAchievements)
 		{
-			switch (n.Type)
+			switch (nAchievement.Type)
 			{
 			case AchievementType.COIN:
-				float nPercentCoin = Mathf.Clamp((float)nAccumulatedCoin / (float)n.Parameter * 100.0f, 0.0f, 100.0f);
-				nGameServices.ReportAchievement(n.GetReportID(), nPercentCoin);
+				float nPercentCoin = Mathf.Clamp((float)nAccumulatedCoin / (float)nAchievement.Parameter * 100.0f, 0.0f, 100.0f);
+				nGameServices.ReportAchievement(nAchievement.GetReportID(), nPercentCoin);
 				break;
 			case AchievementType.DISTANCE:
-				float nPercentDistance = Mathf.Clamp(nLongDistance / n.Parameter * 100.0f, 0.0f, 100.0f);
-				nGameServices.ReportAchievement(n.GetReportID(), nPercentDistance);
+				float nPercentDistance = Mathf.Clamp(nLongDistance / nAchievement.Parameter * 100.0f, 0.0f, 100.0f);
+				nGameServices.ReportAchievement(nAchievement.GetReportID(), nPercentDistance);
 				break;
 			case AchievementType.BOARD:
-				float nPercentBoard = Mathf.Clamp((float)nUnlockedBoardNum / (float)n.Parameter * 100.0f, 0.0f, 100.0f);
-				nGameServices.ReportAchievement(n.GetReportID(), nPercentBoard);
+				float nPercentBoard = Mathf.Clamp((float)nUnlockedBoardNum / (float)nAchievement.Parameter * 100.0f, 0.0f, 100.0f);
+				nGameServices.ReportAchievement(nAchievement.GetReportID(), nPercentBoard);
 				break;
 			case AchievementType.WEAR:
-				float nPercentWare = Mathf.Clamp((float)nUnlockedWearNum / (float)n.Parameter * 100.0f, 0.0f, 100.0f);
-				nGameServices.ReportAchievement(n.GetReportID(), nPercentWare);
+				float nPercentWare = Mathf.Clamp((float)nUnlockedWearNum / (float)nAchievement.Parameter * 100.0f, 0.0f, 100.0f);
+				nGameServices.ReportAchievement(nAchievement.GetReportID(), nPercentWare);
 				break;
 			case AchievementType.COLLAR:
-				float nPercentcollar = Mathf.Clamp((float)nUnlockedCollarNum / (float)n.Parameter * 100.0f, 0.0f, 100.0f);
-				nGameServices.ReportAchievement(n.GetReportID(), nPercentcollar);
+				float nPercentcollar = Mathf.Clamp((float)nUnlockedCollarNum / (float)nAchievement.Parameter * 100.0f, 0.0f, 100.0f);
+				nGameServices.ReportAchievement(nAchievement.GetReportID(), nPercentcollar);
 				break;
 			case AchievementType.UNLOCK:
-				Stage nStage = Stages.GetInstance().GetStage(n.Parameter);
+				Stage nStage = Stages.GetInstance().GetStage(nAchievement.Parameter);
 				if (nStage != null)
 				{
 					float nPercentUnlock = nStage.IsUnlocked() ? 100.0f : 0.0f;
-					nGameServices.ReportAchievement(n.GetReportID(), nPercentUnlock);
+					nGameServices.ReportAchievement(nAchievement.GetReportID(), nPercentUnlock);
 				}
 				break;
 			case AchievementType.SCORE:
-				float nPercentScore = Mathf.Clamp((float)nHighScore / (float)n.Parameter * 100.0f, 0.0f, 100.0f);
-				nGameServices.ReportAchievement(n.GetReportID(), nPercentScore);
+				float nPercentScore = Mathf.Clamp((float)nHighScore / (float)nAchievement.Parameter * 100.0f, 0.0f, 100.0f);
+				nGameServices.ReportAchievement(nAchievement.GetReportID(), nPercentScore);
 				break;
 			case AchievementType.ALL_EQUIPMENT_UNLOCK:
 				float nPercentAll = Mathf.Clamp((float)nUnlockNum / (float)nEquipmentNum * 100.0f, 0.0f, 100.0f);
-				nGameServices.ReportAchievement(n.GetReportID(), nPercentAll);
+				nGameServices.ReportAchievement(nAchievement.GetReportID(), nPercentAll);
 				break;
 			}
 		}

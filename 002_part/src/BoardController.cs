@@ -315,12 +315,12 @@ public class BoardController: WaveRider
                 if (!this.mFallRequest && nRideNode != null && nRideNode.GetIndex() > 0)
                 {
                     //from on wave vector to zero
-                    float nSlideY = this.mVelocity.x;
+                    float nSlideX = this.mVelocity.x;
                     this.mVelocity.x = 0.0f;
                     //get speed(distance)
                     float nSlideSpeed = this.mVelocity.magnitude;
                     //from zero to on wave vector
-                    this.mVelocity.x = nSlideY;
+                    this.mVelocity.x = nSlideX;
                     this.mVelocity.y = nSlideSpeed;
                     this.mVelocity.z = 0.0f;
                 }

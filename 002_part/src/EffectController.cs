@@ -10,28 +10,28 @@ public class EffectController : MonoBehaviour
 
     void Update()
     {
-        bool finished = false;
+        bool playing = false;
         if (mAnimation != null)
         {
             if (mAnimation.isPlaying)
             {
-                finished = true;
+                playing = true;
             }
         }
-        if (finished == false)
+        if (playing == false)
         {
             ParticleSystem[] ps = GetComponentsInChildren<ParticleSystem>();
             foreach (var p in ps)
             {
                 if (p.isPlaying || p.particleCount > 0)
                 {
-                    finished = true;
+                    playing = true;
                     break;
                 }
             }
         }
 
-        if (finished == false)
+        if (playing == false)
         {
             Destroy(gameObject);
         }

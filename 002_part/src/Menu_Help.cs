@@ -101,15 +101,15 @@ public class Menu_Help : GARRILIX_Menu
 
         if( mCurrentHelp == null ){ return; }
 
-        UI_HelpPage mUI = null;
+        UI_HelpPage aUI = null;
 
         for ( int i = 0; i < mCurrentHelp.Pages.Length; i++ )
         {
-            mUI = UI_Manager.CreateIfUI<UI_HelpPage>("UI_HelpPage");
+            aUI = UI_Manager.CreateIfUI<UI_HelpPage>("UI_HelpPage");
 
-            Pages.AddItem( mUI.GetComponent<UI_ScrollListItem>() );
+            Pages.AddItem( aUI.GetComponent<UI_ScrollListItem>() );
 
-            mUI.SetUp( mCurrentHelp , i );
+            aUI.SetUp( mCurrentHelp , i );
         }
 
         Dots.SetUp( Pages.GetItemCount() );

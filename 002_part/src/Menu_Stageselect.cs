@@ -354,16 +354,16 @@ public class Menu_Stageselect : GARRILIX_Menu
 	}
 
 	// アンロック状態によってオブジェクトを切り替える
-	void SetActiveObject(bool bUnlock)
+	void SetActiveObject(bool iIsLocked)
 	{
-		AfterUnLockWindow.gameObject.SetActive(!bUnlock);
-		PlayButton.SetActive(!bUnlock);
-		ActiveStageArrow.SetActive(!bUnlock);
+		AfterUnLockWindow.gameObject.SetActive(!iIsLocked);
+		PlayButton.SetActive(!iIsLocked);
+		ActiveStageArrow.SetActive(!iIsLocked);
 
-		BeforeUnLockWindow.gameObject.SetActive(bUnlock);
-		UnPlayButton.SetActive(bUnlock);
-		UnActiveStageArrow.SetActive(bUnlock);
-		Lock.SetActive(bUnlock);
+		BeforeUnLockWindow.gameObject.SetActive(iIsLocked);
+		UnPlayButton.SetActive(iIsLocked);
+		UnActiveStageArrow.SetActive(iIsLocked);
+		Lock.SetActive(iIsLocked);
 	}
 
 	//ダイアログが閉じたとき

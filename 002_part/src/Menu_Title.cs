@@ -274,10 +274,10 @@ public class Menu_Title : GARRILIX_Menu
 				/* Check unlock score */
 				if(Player.GetMyself().GetCoin() < Singleton<Stages>.GetInstance().GetStage(1).UnlockCoin)
 				{
-					Stage myStageTwo = Singleton<Stages>.GetInstance().GetStage(1);
-					if(myStageTwo != null)
+					Stage myStageOne = Singleton<Stages>.GetInstance().GetStage(1);
+					if(myStageOne != null)
 					{
-						Player.GetMyself().AddCoin(myStageTwo.UnlockCoin);
+						Player.GetMyself().AddCoin(myStageOne.UnlockCoin);
 					}
 				}
 			}

@@ -546,7 +546,7 @@ public class PlayerController : MonoBehaviour
 	private void UpdateState()
 	{
 		// チューブライド中か
-		bool	tAllowTubeRide	= mBoard.IsTubeRide();
+		bool	tIsTubeRide	= mBoard.IsTubeRide();
 		// ジャンプ中か
 		bool	tIsJump			= !mBoard.IsRide();
 		// 昇り
@@ -646,7 +646,7 @@ public class PlayerController : MonoBehaviour
 				Camera_JumpDown.SetCamera( 0.3f );
 			}
 		}
-		else if ( tAllowTubeRide )
+		else if ( tIsTubeRide )
 		{
 			if ( !mIsTubeRide || IsJump() )
 			{
@@ -660,7 +660,7 @@ public class PlayerController : MonoBehaviour
 		
 		mCurrentState = mRequestState;
 		
-		mIsTubeRide = tAllowTubeRide;
+		mIsTubeRide = tIsTubeRide;
 		mIsJumpUp = tIsJumpUp;
 		mIsJumpDown = tIsJumpDown;
 	}

@@ -125,10 +125,10 @@ public class UI_Manager : EL_Singleton<UI_Manager>
 			if( !pair.Value.IsEnable() ) continue;
 			menus[i++]	= pair.Value;
 		}
-		foreach( var pair in menus )
+		foreach( var menu in menus )
 		{
-			if( pair == null ) continue;
-			pair.OnButtonPressed( sEscapeAction );
+			if( menu == null ) continue;
+			menu.OnButtonPressed( sEscapeAction );
 		}
 
 		// The loading screen gets the escape after the menus, even when no menu is open.
